@@ -1,0 +1,27 @@
+using System;
+using System.Linq;
+
+/// <summary>
+/// Word list loaded from a text config, one word per line.
+/// </summary>
+public class DictionarySettings : ELTxtConfig<DictionarySettings>
+{
+	public System.Collections.Generic.Dictionary<string, string> dictionary;
+
+	public override void LoadSettingsCompleted()
+	{
+		base.LoadSettingsCompleted();
+
+		// Each line as split on '\n' is both key and value. Duplicate lines make ToDictionary
+		// throw, which leaves dictionary unset.
+		dictionary = config.Split(new char[] { '\n' }).ToDictionary(x => x, x => x);
+	}
+
+	/// <summary>
+	/// Exact, case-sensitive match against a line of the word list.
+	/// </summary>
+	public bool checkWord(string word)
+	{
+		return dictionary.ContainsKey(word);
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class EndOfGamePopUp : CommonPopUp<EndOfGamePopUp> {
+    public GameObject messageText;
+
+    private void Update() {
+        // Detect for Android back button
+        if(Input.GetKeyDown(KeyCode.Escape)) {
+            ExitButton();
+        }
+    }
+
+    /// <summary>
+    /// Hides any shown base prompt text by replacing it with the localized end-of-game message.
+    /// </summary>
+    public void ShowPopUp() {
+        base.ShowPopUp();
+        messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(480);
+    }
+
+    /// <summary>
+    /// Tells the ranch window to move on before closing, so back and exit both advance.
+    /// </summary>
+    public void ExitButton() {
+        ELSingleton<RanchWindow>.Instance.PopUpNextButtonAction();
+        HidePopUp();
+    }
+}

@@ -1,0 +1,61 @@
+using Events;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One row in the pack list. Its fields are set by PackWindow before Show is called.
+/// </summary>
+public class PackItem : MonoBehaviour
+{
+    public static float PACK_ITEM_HEIGHT = 102;
+
+    public int packIndex;
+    public bool locked;
+    public bool checkAnimation;
+    public bool pulse;
+
+    public Animator checkbox;
+    public Animator playButton;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+    public void Show(float time, float checkTime)
+    {
+        LevelSet mainSet = ELSingleton<ApplicationLevelsSettings>.Instance.levelSet;
+        int world = mainSet.currentWorld;
+        bool packComleted = mainSet.worlds[world].levelPacks[packIndex].completed;
+
+        Text text = transform.Find("LevelName").GetComponent<Text>();
+        text.text = mainSet.worlds[world].levelPacks[packIndex].name;
+
+        Text texts = transform.Find("LevelState").GetComponent<Text>();
+        // The label is the pack's GetWordsLen value followed by localized string 203.
+        texts.text = mainSet.worlds[world].levelPacks[packIndex].GetWordsLen() + ELSingleton<LanguageSettings>.Instance.getString(203);
+
+        checkbox.gameObject.SetActive(packComleted);
+        GameObject lockObject = transform.Find("Lock").gameObject;
+        lockObject.SetActive(locked);
+
+        // The checkmark animates only when a positive checkTime is given and this row was chosen
+        // for it. The trigger fires after `time`, not after checkTime. Otherwise the box jumps
+        // straight to its shown state.
+        if (checkTime > 0 && checkAnimation)
+            Invoke("ShowInvoke", time);
+        else
+            checkbox.Play("Showed");
+
+        if (pulse)
+            playButton.SetTrigger("Pulse");
+    }
+
+    public void ShowInvoke()
+    {
+        checkbox.SetTrigger("Show");
+    }
+}
