@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Els;
-using ELSEvent;
 using System;
 
 /// <summary>
@@ -393,7 +391,7 @@ public class ApplicationController : ELSingleton<ApplicationController>
     	bool isRanchUnlocked = !ELSingleton<TutorialManager>.Instance.IsCompleted;
     	
     	ELSingleton<MainMenuController>.Instance.HideWindow();	
-    	ELSingleton<RanchWindow>.Instance.SetEnterSequence(isRanchUnlocked ? RanchWindow.RanchWindowEnterState.EnterFromMenuUnlock: RanchWindow.RanchWindowEnterState.EnterFromMenu);
+    	ELSingleton<RanchWindow>.Instance.SetEnterSequence(isRanchUnlocked ? RanchWindow.RanchWindowEnterState.EnterFromMenuTutorial: RanchWindow.RanchWindowEnterState.EnterFromMenu);
     	ELSingleton<RanchWindow>.Instance.ShowWindow();
     }
     

@@ -146,9 +146,9 @@ public class Board : MonoBehaviour {
 		resultText.gameObject.SetActive(false);
 
 		// The special-letter reward value sits between the two localized strings.
-		introText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(StringID.novice_04_desc)
+		introText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_INTRO_0)
 											+ ELSingleton<ApplicationLiveXmlSettings>.Instance.coinReward.specialLetter
-											+ ELSingleton<LanguageSettings>.Instance.getString(StringID.novice_04_q);
+											+ ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_INTRO_1);
 
 		Animator animator = gameObject.GetComponent<Animator>();
 		animator.SetTrigger("ShowIntro");

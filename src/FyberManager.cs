@@ -101,7 +101,7 @@ public class FyberManager : ELSingleton<FyberManager>
 		// configIsAvailable instead, so they can still run in PaidNoAds.
 		if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.FreeWithAds)
 		{
-			if (ELSingleton<ApplicationSettings>.Instance.shopVersion == ShopVersion.iOS)
+			if (ELSingleton<ApplicationSettings>.Instance.shopVersion == ShopVersion.IOS)
 			{
 				Fyber.With(iOSFreeWithAdsAppId).WithSecurityToken(iOSFreeWithAdsSecurityToken).Start();
 			}
@@ -120,7 +120,7 @@ public class FyberManager : ELSingleton<FyberManager>
 		}
 		else if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.PaidNoAds)
 		{
-			if (ELSingleton<ApplicationSettings>.Instance.shopVersion == ShopVersion.iOS)
+			if (ELSingleton<ApplicationSettings>.Instance.shopVersion == ShopVersion.IOS)
 			{
 				Fyber.With(iOSPaidNoAdsAppId).WithSecurityToken(iOSPaidNoAdsSecurityToken).Start();
 			}

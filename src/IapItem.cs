@@ -34,8 +34,8 @@ public class IapItem : MonoBehaviour
 		image.sprite = ELSingleton<ApplicationLevelsSettings>.Instance.iapIcons [ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps [iapIndex].icon];
 
 		Text text = transform.Find ("Amount").GetComponent<Text> ();
-		// ROUTES packs show their amount; every other type shows the localized word for infinite.
-		text.text = ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps [iapIndex].type == XmlIAPType.ROUTES ? string.Empty + ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps [iapIndex].amount : ELSingleton<LanguageSettings>.Instance.getString ((int)LocalizedString.INFINITE);
+		// Coin packs show their amount; every other type shows the localized word for infinite.
+		text.text = ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps [iapIndex].type == ApplicationLiveXmlSettings.IapType.Coins ? string.Empty + ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps [iapIndex].amount : ELSingleton<LanguageSettings>.Instance.getString (LanguageSettings.CONST_TEXT_MENU_INFINITE);
 
 		text = transform.Find ("Purchase/Text").GetComponent<Text> ();
 		String priceString = ELSingleton<IapManager>.Instance.getPriceString( ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps [iapIndex].iap );

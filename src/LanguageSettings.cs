@@ -15,6 +15,7 @@ public class LanguageSettings : ELLanguageConfig<LanguageSettings>
     public const int CONST_TEXT_MENU_LETTERS_MAX = 203;
     public const int CONST_TEXT_MENU_COMING_SOON = 204;
     public const int CONST_TEXT_MENU_COINS_EARNED = 205;
+    public const int CONST_TEXT_MENU_INFINITE = 206;
     public const int CONST_TEXT_MENU_RATE_IT_NO_COINS = 210;
     public const int CONST_TEXT_MENU_RATE_IT_COINS = 211;
 

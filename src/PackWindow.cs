@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Events;
 
 public class PackWindow : ELWindow<PackWindow>
 {

@@ -400,7 +400,7 @@ public class RanchWindow : ELWindow<RanchWindow>
 		SetState (RanchWindowEnterState.Idle);
 	}
 
-	public void SetEnterSequence (RanchWindowEnterState state, int unlockIndex)
+	public void SetEnterSequence (RanchWindowEnterState state, int unlockIndex = 0)
 	{
 		// For in-game entries, a negative index counts back from the number of leading visible
 		// worlds. With 4 visible worlds, -1 becomes 3.

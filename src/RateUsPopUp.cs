@@ -118,7 +118,7 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
         {
             Application.OpenURL("market://details?id=" + ELSingleton<ApplicationLiveXmlSettings>.Instance.rateItSettings.androidAppId);
         }
-        else if (ELSingleton<ApplicationSettings>.Instance.shopVersion == ShopVersion.AppStore)
+        else if (ELSingleton<ApplicationSettings>.Instance.shopVersion == ShopVersion.IOS)
         {
             Application.OpenURL("itms-apps://itunes.apple.com/app/id" + ELSingleton<ApplicationLiveXmlSettings>.Instance.rateItSettings.iosAppId + "?action=write-review");
         }

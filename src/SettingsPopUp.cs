@@ -29,7 +29,7 @@ public class SettingsPopUp : CommonPopUp<SettingsPopUp>
         {
             versionText.text = ELSingleton<LanguageSettings>.Instance.getString(1);
         }
-        else if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.Paid)
+        else if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.PaidNoAds)
         {
             versionText.text = ELSingleton<LanguageSettings>.Instance.getString(2);
         }
@@ -124,7 +124,7 @@ public class SettingsPopUp : CommonPopUp<SettingsPopUp>
 
     public void FreshGamesButton()
     {
-        Application.OpenURL(ELSingleton<ApplicationLiveXmlSettings>.Instance.urlSettings.freshgames);
+        Application.OpenURL(ELSingleton<ApplicationLiveXmlSettings>.Instance.urlSettings.lantaria);
     }
     
     string MyEscapeURL(string url)

@@ -3,6 +3,7 @@ public enum DeploymentEnviroment
 	Live = 0,
 	Staging = 1,
 	Development = 2,
+	Fake = 3,
 }
 
 public enum GameVersion

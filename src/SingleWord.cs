@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.IO;
 using System;
-using Els;
 /// <summary>
 /// One puzzle entry; wordsUnlockedLetters runs parallel to words, index for index.
 /// </summary>

@@ -59,7 +59,7 @@ public class WishingWellManager : ELSingleton<WishingWellManager> {
                 ELSingleton<AnalyticsManager>.Instance.Event("wishingWell", new Dictionary<string, object> { { "location", aLevelName } });
             }
             if(ELSingleton<ApplicationLiveXmlSettings>.Instance.wishingWellConfigs[index].coins > 0) {
-                ELSingleton<GameController>.Instance.AddCoins(ELSingleton<ApplicationLiveXmlSettings>.Instance.wishingWellConfigs[index].coins);
+                ELSingleton<GameController>.Instance.AddCoins(ELSingleton<ApplicationLiveXmlSettings>.Instance.wishingWellConfigs[index].coins, false, false);
                 ELSingleton<GameController>.Instance.ReleaseCoin(false, ELSingleton<GameController>.Instance.transform.position, ELSingleton<ApplicationLiveXmlSettings>.Instance.wishingWellConfigs[index].coins, new Vector3(1.0f, 1.0f, 1.0f));
                 ELSingleton<AnalyticsManager>.Instance.Event("wishingWellRewards", new Dictionary<string, object> { { "wishingWellRewards", aLevelName + " - coins" } });
             }
