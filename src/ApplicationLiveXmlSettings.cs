@@ -209,6 +209,17 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
             dailyRewardSettings.tiers.Add(tier);
         }
 
+        // The harvest timer is in seconds; one coins entry a world, in world order.
+        ranchCoinsSettings.timer = intXPathed("/live_application/ranch_coins/@timer");
+        ranchCoinsSettings.world = new List<RanchCoinsWorld>();
+        iapCount = elementCount("/live_application/ranch_coins/world");
+        for (int i = 0; i < iapCount; i++)
+        {
+            RanchCoinsWorld world = new RanchCoinsWorld();
+            world.coins = intXPathed(string.Format("/live_application/ranch_coins/world[{0}]/@coins", i + 1));
+            ranchCoinsSettings.world.Add(world);
+        }
+
         removeAdsConfig.world = intXPathed("/live_application/remove_ads/@world");
         removeAdsConfig.pack = intXPathed("/live_application/remove_ads/@pack");
         removeAdsConfig.level = intXPathed("/live_application/remove_ads/@level");

@@ -110,9 +110,20 @@ public class RanchItem : MonoBehaviour
 
     public void ShowCoinButton(int aIndex)
     {
+        index = aIndex;
+        coinButton.Show();
     }
 
+    /// <summary>
+    /// Pays this world's harvest and sends a coin to the ranch's score button.
+    /// </summary>
     public void CoinButton()
     {
+        coinButton.Hide();
+
+        ELSingleton<RanchManager>.Instance.ConsumeWorldCoin(index);
+
+        ELSingleton<RanchWindow>.Instance.WorldWinAction();
+        ELSingleton<RanchWindow>.Instance.ReleaseCoin(coinButton.transform.position, ELSingleton<ApplicationLiveXmlSettings>.Instance.ranchCoinsSettings.world[index].coins, new Vector2(1f, 1f));
     }
 }

@@ -8,11 +8,11 @@ namespace UnityEngine {
 		public static void LogWarning(object message) { Console.Out.WriteLine(message); }
 	}
 
-	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
 
-	/// <summary>A Google Play build; the player sets version and persistentDataPath.</summary>
+	/// <summary>A desktop player with a mouse and no touches; the player sets version and persistentDataPath.</summary>
 	public static class Application {
-		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static string version { get; set; } = "1.0";
 		public static string persistentDataPath { get; set; } = ".";
 		public static string identifier => "com.example.wordgame";
@@ -22,7 +22,7 @@ namespace UnityEngine {
 	}
 
 	public static class SystemInfo {
-		public static string operatingSystem => "Android OS 10 / API-29";
+		public static string operatingSystem => "Linux 6.1";
 	}
 
 	public static class Screen {

@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine {
 	public static class Mathf {
+		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Min(params float[] values) { float m = values.Length > 0 ? values[0] : 0; foreach (float v in values) m = Min(m, v); return m; }
 		public static float Max(float a, float b) => a > b ? a : b;

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as `dotnet run --project example` does, with the save folder in a fresh
+/// temporary directory, and keeps what the game prints.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string dir = Path.Combine(Path.GetTempPath(), "wordgame-" + Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter output = new StringWriter();
+	readonly TextWriter console = Console.Out;
+	protected Host host;
+
+	protected GameTest()
+	{
+		Console.SetOut(output);
+	}
+
+	/// <summary>A new run of the game on this test's save folder, played up to the main menu.</summary>
+	protected Host Start()
+	{
+		host = new Host(dir);
+		host.Wait(4);
+		return host;
+	}
+
+	/// <summary>Quits the running game and starts it again on the same save folder.</summary>
+	protected Host Restart()
+	{
+		host.Quit();
+		return Start();
+	}
+
+	protected string Screen()
+	{
+		return host.Screen();
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Player.Reset();
+		if (Directory.Exists(dir))
+			Directory.Delete(dir, true);
+	}
+}
