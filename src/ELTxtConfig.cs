@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using UnityEngine;
 
@@ -9,55 +10,53 @@ public class ELTxtConfig<T> : ELSingleton<T> where T : MonoBehaviour
 {
 	public string config;
 
-	private MonoBehaviour compleateInvoke;
-	private string compleateInvokeMethod;
-	private string configName;
-
 	public void LoadSettings(MonoBehaviour compleateInvoke, string compleateInvokeMethod, string name, string url)
 	{
-		this.compleateInvoke = compleateInvoke;
-		this.compleateInvokeMethod = compleateInvokeMethod;
-		configName = name;
+		Load(this, name, url + name + ".txt", data => {
+			config = data;
+			LoadSettingsCompleted();
+			compleateInvoke.Invoke(compleateInvokeMethod, 0f);
+		});
+	}
+
+	public virtual void LoadSettingsCompleted()
+	{
+	}
+
+	/// <summary>
+	/// Hands the text of the config to parse: the download from url, or the bundled copy of name.
+	/// ELXmlConfig loads its documents the same way.
+	/// </summary>
+	public static void Load(MonoBehaviour owner, string name, string url, Action<string> parse)
+	{
 		if (ApplicationSettings.Instance.deploymentSettings.downloadConfigs)
 		{
-			DebugWindow.StaticLog("Downloading: " + url + name + ".txt", 15f, uint.MaxValue, -1);
-			StartCoroutine(WaitForLoadSettings(new WWW(url + name + ".txt")));
+			DebugWindow.StaticLog("Downloading: " + url, 15f, uint.MaxValue, -1);
+			owner.StartCoroutine(WaitForLoadSettings(new WWW(url), name, parse));
 		}
 		else
 		{
-			LoadLocalSettings();
+			parse(LocalSettings(name));
 		}
 	}
 
-	private void LoadLocalSettings()
+	static string LocalSettings(string name)
 	{
-		TextAsset txtData = (TextAsset)Resources.Load(configName, typeof(TextAsset));
-		ParseSettings(txtData.text);
+		return ((TextAsset)Resources.Load(name, typeof(TextAsset))).text;
 	}
 
-	IEnumerator WaitForLoadSettings(WWW www)
+	static IEnumerator WaitForLoadSettings(WWW www, string name, Action<string> parse)
 	{
 		yield return www;
 
 		if (www.error == null)
 		{
-			ParseSettings(www.text);
+			parse(www.text);
 		}
 		else
 		{
 			DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu, -1);
-			LoadLocalSettings();
+			parse(LocalSettings(name));
 		}
-	}
-
-	private void ParseSettings(string data)
-	{
-		config = data;
-		LoadSettingsCompleted();
-		compleateInvoke.Invoke(compleateInvokeMethod, 0f);
-	}
-
-	public virtual void LoadSettingsCompleted()
-	{
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Xml;
 using UnityEngine;
 
@@ -11,56 +10,17 @@ public class ELXmlConfig<T> : ELSingleton<T> where T : MonoBehaviour
 {
 	public XmlDocument config;
 
-	private MonoBehaviour compleateInvoke;
-	private string compleateInvokeMethod;
-	private string configName;
-
-	public void LoadSettings(MonoBehaviour compleateInvoke, string compleateInvokeMethod, string name, string url)
-	{
-		this.compleateInvoke = compleateInvoke;
-		this.compleateInvokeMethod = compleateInvokeMethod;
-		configName = name;
-		if (ApplicationSettings.Instance.deploymentSettings.downloadConfigs)
-		{
-			DebugWindow.StaticLog("Downloading: " + url + name + ".xml", 15f, uint.MaxValue, -1);
-			StartCoroutine(WaitForLoadSettings(new WWW(url + name + ".xml")));
-		}
-		else
-		{
-			LoadLocalSettings();
-		}
-	}
-
-	private void LoadLocalSettings()
-	{
-		TextAsset xmlData = (TextAsset)Resources.Load(configName, typeof(TextAsset));
-		ParseSettings(xmlData.text);
-	}
-
-	IEnumerator WaitForLoadSettings(WWW www)
-	{
-		yield return www;
-
-		if (www.error == null)
-		{
-			ParseSettings(www.text);
-		}
-		else
-		{
-			DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu, -1);
-			LoadLocalSettings();
-		}
-	}
-
 	/// <summary>
 	/// The callback is invoked by name once the subclass has read the document.
 	/// </summary>
-	private void ParseSettings(string data)
+	public void LoadSettings(MonoBehaviour compleateInvoke, string compleateInvokeMethod, string name, string url)
 	{
-		config = new XmlDocument();
-		config.LoadXml(data);
-		LoadSettingsCompleted();
-		compleateInvoke.Invoke(compleateInvokeMethod, 0f);
+		ELTxtConfig<T>.Load(this, name, url + name + ".xml", data => {
+			config = new XmlDocument();
+			config.LoadXml(data);
+			LoadSettingsCompleted();
+			compleateInvoke.Invoke(compleateInvokeMethod, 0f);
+		});
 	}
 
 	public virtual void LoadSettingsCompleted()
