@@ -303,6 +303,12 @@ public class ApplicationSettings : ELSingleton<ApplicationSettings>
 
 			fs.Close();
 		}
+		else
+		{
+			// A first run records this version too, so the next launch does not take it for an
+			// upgrade and offer the rate reward again.
+			ELSingleton<RateUsPopUp>.Instance.AfterLoad();
+		}
 	}
 
 	public int GetCoins()
