@@ -159,36 +159,6 @@ public class IapManager : ELSingleton<IapManager>, IStoreListener
 
 				Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
 				
-				if (iap.type == ApplicationLiveXmlSettings.IapType.Coins || iap.type == ApplicationLiveXmlSettings.IapType.SpecialOffer)
-				{
-					ApplicationSettings.Instance.AddCoins(iap.amount);
-
-					if (GameController.Instance.enabled)
-					{
-						GameController.Instance.ButtonScoreTextUpdate(false);
-					}
-
-					if (MainMenuController.Instance.enabled)
-					{
-						MainMenuController.Instance.ScoreButtonUpdate();
-					}
-				}
-				else if (iap.type == ApplicationLiveXmlSettings.IapType.RemoveAds)
-				{
-					FyberManager.Instance.Disable();
-
-					if (MainMenuController.Instance.enabled)
-					{
-						MainMenuController.Instance.SetupButtons(false);
-					}
-				}
-				
-				if(purchaseStarted)
-				{
-					IapPopUp.Instance.RestoreText = "Purchase completed";
-					IapPopUp.Instance.ShowPopUp();
-				}
-
 				var validator = new CrossPlatformValidator(GooglePlayTangle.Data(), AppleTangle.Data(), Application.identifier);
 				
 				try 
@@ -215,6 +185,36 @@ public class IapManager : ELSingleton<IapManager>, IStoreListener
 				
 				if (validPurchase)
 				{
+					if (iap.type == ApplicationLiveXmlSettings.IapType.Coins || iap.type == ApplicationLiveXmlSettings.IapType.SpecialOffer)
+					{
+						ApplicationSettings.Instance.AddCoins(iap.amount);
+
+						if (GameController.Instance.enabled)
+						{
+							GameController.Instance.ButtonScoreTextUpdate(false);
+						}
+
+						if (MainMenuController.Instance.enabled)
+						{
+							MainMenuController.Instance.ScoreButtonUpdate();
+						}
+					}
+					else if (iap.type == ApplicationLiveXmlSettings.IapType.RemoveAds)
+					{
+						FyberManager.Instance.Disable();
+
+						if (MainMenuController.Instance.enabled)
+						{
+							MainMenuController.Instance.SetupButtons(false);
+						}
+					}
+				
+					if(purchaseStarted)
+					{
+						IapPopUp.Instance.RestoreText = "Purchase completed";
+						IapPopUp.Instance.ShowPopUp();
+					}
+
 					AnalyticsManager.Instance.FirstItemPurchased = args.purchasedProduct.definition.id;
 
 					//analytics
