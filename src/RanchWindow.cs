@@ -127,6 +127,10 @@ public class RanchWindow : ELWindow<RanchWindow>
 		// Every entry begins from the same pan position before any zoom runs.
 		panZoomView.SetInitPosition (0, new Vector2 (0.5f, 0.5f));
 
+		// Coins that became ready while the ranch was closed show on entry.
+		ResetCoinButtons ();
+		UpdateCoinButtons ();
+
 		switch (state) {
 		case RanchWindowEnterState.EnterFromMenu:
 			for (int i = 0; i < wheelItems.Length; i++) {
