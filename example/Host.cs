@@ -14,9 +14,18 @@ public class Host
 {
 	List<GameObject> elements = new List<GameObject>();
 
+	// A new run is a new process: the game's static fields go back to their first values (IapManager's store).
+	static readonly List<(FieldInfo, object)> statics = typeof(ApplicationController).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.Select(f => (f, f.GetValue(null))).ToList();
+
 	public Host(string dataDir)
 	{
 		Player.Reset();
+		foreach ((FieldInfo field, object value) in statics)
+			field.SetValue(null, value);
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = dataDir;
 		Application.version = "1.0.4";
