@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +42,13 @@ public abstract class GameTest : IDisposable
 	protected string Screen()
 	{
 		return host.Screen();
+	}
+
+	/// <summary>Drags across the wheel's tiles that show the word's letters.</summary>
+	protected void Spell(string word)
+	{
+		string screen = Screen();
+		host.Drag(word.Select(c => Regex.Match(screen, @"(\d+)\. PotTile\(Clone\) """ + c + "\"").Groups[1].Value).ToArray());
 	}
 
 	public void Dispose()

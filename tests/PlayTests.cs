@@ -6,27 +6,22 @@ using Xunit;
 /// <summary>
 /// Play past the tutorial: a normal level, hint and shuffle, a special level, a world's end.
 /// </summary>
-public class PlayTests : GameTest
+public class PlayTests : PastTutorialTest
 {
 	/// <summary>A save from an earlier run: the tutorial done and the first levels completed, as the game records them.</summary>
 	void StartPast(int levels)
 	{
-		Start();
-		TutorialManager.Instance.IsCompleted = true;
-		for (int i = 0; i < levels; i++)
-			ApplicationLevelsSettings.Instance.CompleteCurrentLevel();
-		Restart();
+		StartPastTutorial(() =>
+		{
+			for (int i = 0; i < levels; i++)
+				ApplicationLevelsSettings.Instance.CompleteCurrentLevel();
+		});
 	}
 
 	/// <summary>The number on the screen of the element with that label.</summary>
 	string Number(string label)
 	{
 		return Regex.Match(Screen(), @"(\d+)\. [^\n""]*""" + Regex.Escape(label) + @"""").Groups[1].Value;
-	}
-
-	void Spell(string word)
-	{
-		host.Drag(word.Select(c => Number(c.ToString())).ToArray());
 	}
 
 	/// <summary>The board's letters as shown, "_" for a hidden one.</summary>

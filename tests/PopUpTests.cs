@@ -98,8 +98,7 @@ public class PopUpTests : GameTest
 		host.Wait(4);
 		foreach (string word in new[] { "EAT", "SEAT" })
 		{
-			string screen = Screen();
-			host.Drag(word.Select(letter => Regex.Match(screen, @"(\d+)\. PotTile\(Clone\) """ + letter + "\"").Groups[1].Value).ToArray());
+			Spell(word);
 			host.Wait(1);
 		}
 		host.Wait(3);
