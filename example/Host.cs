@@ -87,22 +87,9 @@ public class Host
 		Player.Step();
 	}
 
-	/// <summary>OnApplicationQuit to every behaviour, then the player's prefs are written.</summary>
 	public void Quit()
 	{
-		foreach (MonoBehaviour behaviour in All().SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
-		{
-			for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-			{
-				MethodInfo quit = type.GetMethod("OnApplicationQuit", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (quit != null)
-				{
-					quit.Invoke(behaviour, null);
-					break;
-				}
-			}
-		}
-		PlayerPrefs.Save();
+		Player.Quit();
 	}
 
 	public GameObject Find(string name)

@@ -26,6 +26,13 @@ namespace UnityEngine {
 			return go;
 		}
 
+		/// <summary>OnApplicationQuit to every behaviour of an active object, then PlayerPrefs are written.</summary>
+		public static void Quit() {
+			foreach (Behaviour b in Engine.behaviours.ToArray())
+				if (b.gameObject.activeInHierarchy && !b.gameObject.IsTemplate) Engine.Send(b, "OnApplicationQuit");
+			PlayerPrefs.Flush();
+		}
+
 		public static IEnumerable<GameObject> Roots => Engine.objects.Where(g => g.transform.parent == null && !g.template).ToList();
 
 		public static void Step() { Engine.Step(); }
