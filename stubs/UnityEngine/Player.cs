@@ -43,8 +43,6 @@ namespace UnityEngine {
 			do Engine.Step(); while (Time.unscaled < end);
 		}
 
-		public static int Frame => Engine.frame;
-
 		/// <summary>Runs at the Update phase of the next frame.</summary>
 		public static void RunNextFrame(Action action) { Engine.nextFrame.Add(action); }
 
