@@ -70,6 +70,10 @@ public class PopUpTests : GameTest
 		host.Tap("ExitButton");
 		host.Wait(1);
 		host.Tap("SettingsButton");
+		// the build info ends in the day and time Game.dll was built, not the version's base date
+		DateTime built = System.IO.File.GetLastWriteTime(typeof(BuildDate).Assembly.Location);
+		Assert.InRange(BuildDate.Date(), built.AddDays(-1), built.AddMinutes(1));
+		Assert.Contains(BuildDate.ToString(), Text("BuildInfo"));
 		AudioSource music = host.Find("AudioManager").GetComponent<AudioSource>();
 		Assert.True(music.isPlaying);
 		host.Tap("MusicButton");
@@ -92,6 +96,7 @@ public class PopUpTests : GameTest
 	{
 		Start();
 		host.Tap("ExitButton");
+		host.Wait(1);
 		ELSingleton<TutorialManager>.Instance.IsCompleted = true;
 		ELSingleton<RateUsPopUp>.Instance.trigers = ELSingleton<ApplicationLiveXmlSettings>.Instance.rateItSettings.firstShow - 1;
 		host.Tap("PlayButton");
