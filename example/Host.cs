@@ -38,7 +38,7 @@ public class Host
 		Player.Wait(seconds);
 	}
 
-	/// <summary>The active windows and popups, their texts and their numbered pointer elements.</summary>
+	/// <summary>The active windows and popups, their texts and their numbered pointer elements that the pointer can reach.</summary>
 	public string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -49,7 +49,7 @@ public class Host
 			string[] texts = Own(window).SelectMany(g => g.GetComponents<Text>()).Where(t => t.enabled && t.text != "").Select(t => t.text.Replace("\n", " ")).ToArray();
 			if (texts.Length > 0)
 				sb.AppendLine("  texts: " + string.Join(" | ", texts));
-			foreach (GameObject go in Own(window).Where(g => Handler(g) != null))
+			foreach (GameObject go in Own(window).Where(g => Handler(g) != null && Player.CanHit(g)))
 			{
 				elements.Add(go);
 				sb.AppendLine("  " + elements.Count + ". " + Label(go));
@@ -158,8 +158,8 @@ public class Host
 	GameObject Element(string nameOrNumber)
 	{
 		int number;
-		GameObject go = int.TryParse(nameOrNumber, out number) && number >= 1 && number <= elements.Count ? elements[number - 1] : Find(nameOrNumber);
-		if (go == null || !go.activeInHierarchy)
+		GameObject go = int.TryParse(nameOrNumber, out number) && number >= 1 && number <= elements.Count ? elements[number - 1] : All().FirstOrDefault(g => g.name == nameOrNumber && Player.CanHit(g));
+		if (!Player.CanHit(go))
 			throw new ArgumentException("no element " + nameOrNumber);
 		return go;
 	}

@@ -51,7 +51,7 @@ public static partial class Scenes
 
 		Pot pot = Kit.Add<Pot>(g, "Pot");
 		pot.transform.localPosition = new Vector3(0, -500, 0);
-		Kit.Anim(pot.gameObject).Clip("Show", 0.5f, "ShowEnded").Clip("ShowIntro", 4f, "ShowEnded")
+		Kit.Anim(pot.gameObject).Hides("Init", "Hide").Clip("Show", 0.5f, "ShowEnded").Clip("ShowIntro", 4f, "ShowEnded")
 			.Clip("Shuffle", 0.6f, Kit.At(0.3f, "ShuffleTiles"), Kit.At(0.6f, "ShuffleEnded"));
 		pot.wheel = Kit.Picture(pot.transform, "Wheel", "wheel").gameObject;
 		pot.tilePrefab = Kit.Prefab<PotTile>("PotTile");
@@ -67,7 +67,7 @@ public static partial class Scenes
 		game.text.graphics = new[] { "Great!", "Awesome!", "Amazing!" }.Select(s => Kit.Label(game.text.transform, s.TrimEnd('!'), s).gameObject).ToArray();
 
 		game.wishingWell = Kit.Add<WishingWell>(g, "WishingWell");
-		Kit.Anim(game.wishingWell.gameObject);
+		Kit.Anim(game.wishingWell.gameObject).Hides("Init", "Hide");
 		game.wishingWell.bar = Kit.Picture(game.wishingWell.transform, "Bar", "well_bar");
 		game.wishingWell.full = Kit.Picture(game.wishingWell.transform, "Full", "well_full").gameObject;
 

@@ -49,7 +49,7 @@ public static class Kit
 	public static T Button<T>(Transform parent, string name, UnityAction onClick, string label = null) where T : CommonButton
 	{
 		T button = Add<T>(parent, name);
-		Anim(button.gameObject).Play("Showed");
+		ButtonAnim(button.gameObject).Play("Showed");
 		if (label != null)
 		{
 			Text text = Label(button.transform, "Text", label);
@@ -71,6 +71,12 @@ public static class Kit
 	{
 		Animator animator = go.GetComponent<Animator>();
 		return animator != null ? animator : go.AddComponent<Animator>();
+	}
+
+	/// <summary>A CommonButton's Animator: its Hided state scales the button to nothing.</summary>
+	public static Animator ButtonAnim(GameObject go)
+	{
+		return Anim(go).Hides("Hided");
 	}
 
 	/// <summary>A clip whose events call the given methods when it ends.</summary>

@@ -56,7 +56,7 @@ public static partial class Scenes
 		window.tutorialSound = Kit.Sound("tutorial");
 
 		WorldItem item = Kit.Prefab<WorldItem>("WorldItem");
-		Kit.Anim(item.gameObject);
+		Kit.ButtonAnim(item.gameObject);
 		item.commingSoon = Kit.Sprite("world_coming_soon");
 		Kit.Picture(item.transform, "Icon");
 		Kit.Label(item.transform, "Name");
@@ -98,7 +98,7 @@ public static partial class Scenes
 	{
 		T item = Kit.Prefab<T>(name);
 		item.gameObject.AddComponent<CommonButton>();
-		Kit.Anim(item.gameObject);
+		Kit.ButtonAnim(item.gameObject);
 		Kit.Label(item.transform, "LevelName");
 		Kit.Label(item.transform, "LevelState");
 		Kit.Label(Kit.Picture(item.transform, "Lock", "lock").transform, "Text", "Locked");
@@ -127,10 +127,10 @@ public static partial class Scenes
 
 	static CommonCheckbox Checkbox(Transform parent, string name)
 	{
-		CommonCheckbox box = Kit.Node(parent, name, typeof(Image), typeof(CommonCheckbox), typeof(Animator)).GetComponent<CommonCheckbox>();
+		CommonCheckbox box = Kit.Node(parent, name, typeof(Image), typeof(CommonCheckbox)).GetComponent<CommonCheckbox>();
 		box.imageNormal = Kit.Sprite("checkbox_off");
 		box.imageSelected = Kit.Sprite("checkbox_on");
-		box.GetComponent<Animator>().Play("Showed");
+		Kit.ButtonAnim(box.gameObject).Play("Showed");
 		return box;
 	}
 

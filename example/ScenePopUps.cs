@@ -37,7 +37,7 @@ public static partial class Scenes
 		store.restore = Kit.Button(b, "RestoreButton", store.RestoreButton, "Restore").gameObject;
 		Exit(b, store.ExitButton);
 		IapItem iap = Kit.Prefab<IapItem>("StoreItem");
-		Kit.Anim(iap.gameObject);
+		Kit.Anim(iap.gameObject).Hides("Init");
 		Kit.Picture(iap.transform, "Icon");
 		Kit.Label(iap.transform, "Amount");
 		Kit.Button(iap.transform, "Purchase", null, "Buy");
@@ -206,10 +206,11 @@ public static partial class Scenes
 		return Kit.Button(body, "ExitButton", onClick, "Close").gameObject;
 	}
 
-	// the popup object, whose Hide clip ends in HideEnded, and its Body, which holds everything shown
+	// the popup object, a backdrop over what is drawn before it, whose Hide clip ends in HideEnded, and its Body, which holds everything shown
 	static T PopUp<T>(Transform canvas, string name, out Transform body) where T : Component
 	{
 		T popUp = Kit.Add<T>(canvas, name);
+		Player.Backdrop(popUp.gameObject);
 		Kit.Anim(popUp.gameObject).Clip("Hide", 0.3f, "HideEnded");
 		body = Kit.Node(popUp.transform, "Body").transform;
 		return popUp;

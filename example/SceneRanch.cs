@@ -52,7 +52,7 @@ public static partial class Scenes
 		ranch.backButton = Kit.Button(r, "BackButton", ranch.BackButton);
 		ranch.packButton = Kit.Button(r, "LevelSelectButton", ranch.PackButton);
 		ranch.glowBackButton = Kit.Anim(Kit.Picture(ranch.packButton.transform, "Glow", "glow").gameObject);
-		ranch.coinsButtonContainer = Kit.Anim(Kit.Node(r, "CoinsButtonContainer"));
+		ranch.coinsButtonContainer = Kit.Anim(Kit.Node(r, "CoinsButtonContainer")).Hides("Hide");
 		ranch.scoreButton = Kit.Button<CommonButtonText>(ranch.coinsButtonContainer.transform, "ScoreButton", null, "0");
 		ranch.coins = Kit.Node(r, "Coins");
 		ranch.coinPrefab = CoinPrefab;
@@ -83,7 +83,7 @@ public static partial class Scenes
 		item.constructButton = construct;
 
 		CoinButton coin = Kit.Add<CoinButton>(t, "CoinButton");
-		Kit.Anim(coin.gameObject).Play("Init");
+		Kit.Anim(coin.gameObject).Hides("Init", "Hide").Play("Init");
 		coin.clickSound = Kit.Sound("click");
 		coin.OnClick.AddListener(item.CoinButton);
 		item.coinButton = coin;

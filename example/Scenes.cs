@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -34,10 +35,15 @@ public static partial class Scenes
 		CoinPrefab.distanceCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 
 		BuildMenus(canvas);
+		Transform[] windows = canvas.Cast<Transform>().ToArray();
 		BuildPopUps(canvas);
+		Transform[] popUps = canvas.Cast<Transform>().Except(windows).ToArray();
 		BuildGame(canvas);
 		BuildRanch(canvas);
 		BuildTutorial(canvas);
+		// The popups are drawn over every window: they go last under the canvas.
+		foreach (Transform popUp in popUps)
+			popUp.SetParent(canvas, false);
 	}
 
 	static void Managers()

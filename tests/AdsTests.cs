@@ -31,7 +31,7 @@ public class AdsTests : PastTutorialTest
 		Assert.Contains("VideoButton \"Watch a video\"", Screen());
 		host.Tap("VideoButton");
 		host.Wait(1);
-		Assert.Contains("ScoreButton \"15\"", Screen());
+		Assert.Equal("15", host.Find("ScoreButton").GetComponentInChildren<UnityEngine.UI.Text>().text);
 	}
 
 	[Fact]

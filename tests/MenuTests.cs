@@ -18,6 +18,7 @@ public class MenuTests : GameTest
 		Start();
 		Object.FindObjectOfType<TutorialManager>().IsCompleted = true;
 		host.Tap("ExitButton");
+		host.Wait(1);
 		Go("PlayButton", "[Game]");
 		Go("MenuButton", "[LevelWindow]\n  texts: Daisy | Level 1 | Not solved | Level 2 | Not solved | Locked |");
 		Go("2", "[LevelWindow]");

@@ -13,11 +13,15 @@ public class RanchCoinTests : PastTutorialTest
 		});
 		host.Tap("RanchButton");
 		host.Wait(3);
+		Assert.DoesNotContain("CoinButton", Screen());
+		Assert.Throws<System.ArgumentException>(() => host.Tap("CoinButton"));
 		RanchManager.Instance.harvestTime -= 30;
 		host.Wait(1);
-		Assert.Contains("1. CoinButton (Show)\n  2. CoinButton (Init)\n  3. CoinButton (Init)", Screen());
+		string ranch = Screen();
+		Assert.Contains("1. CoinButton (Show)", ranch);
+		Assert.DoesNotContain("CoinButton (Init)", ranch);
 		host.Tap("1");
-		host.Wait(2);
+		host.Wait(1);
 		Assert.Contains("ScoreButton \"110\"", Screen());
 		Assert.Equal("Hide", host.Find("CoinButton").GetComponent<Animator>().CurrentState);
 		Assert.InRange(int.Parse(RanchManager.Instance.GetHarvestTimeString()), 28, 30);
@@ -35,6 +39,8 @@ public class RanchCoinTests : PastTutorialTest
 		host.Wait(1);
 		host.Tap("RanchButton");
 		host.Wait(3);
-		Assert.Contains("1. CoinButton (Show)\n  2. CoinButton (Init)\n  3. CoinButton (Init)", Screen());
+		string ranch = Screen();
+		Assert.Contains("1. CoinButton (Show)", ranch);
+		Assert.DoesNotContain("CoinButton (Init)", ranch);
 	}
 }

@@ -15,6 +15,7 @@ public class SaveTests : GameTest
 		Start();
 		Object.FindObjectOfType<TutorialManager>().IsCompleted = true;
 		host.Tap("ExitButton");
+		host.Wait(1);
 		host.Tap("PlayButton");
 		host.Wait(4);
 		host.Tap("HintButton");

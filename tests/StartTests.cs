@@ -38,7 +38,10 @@ public class StartTests : GameTest
 	public void FirstRunTutorialGuidesTwoLevelsAndIsSavedAsCompleted()
 	{
 		Start();
+		// what's new covers the menu: its buttons can't be reached until it closes
+		Assert.Throws<System.ArgumentException>(() => host.Tap("PlayButton"));
 		host.Tap("ExitButton");
+		host.Wait(1);
 		host.Tap("PlayButton");
 		host.Wait(20);
 		string ranch = Screen();

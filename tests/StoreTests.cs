@@ -19,6 +19,9 @@ public class StoreTests : PastTutorialTest
 			UnityPurchasing.PayNextPurchase = true;
 			host.Tap(Regex.Match(Screen(), @"(\d+)\. Purchase """ + Regex.Escape(price)).Groups[1].Value);
 			host.Wait(2);
+			Assert.Contains("Purchase completed", Screen());
+			host.Tap("ExitButton");
+			host.Wait(1);
 		}
 		try
 		{
@@ -28,8 +31,9 @@ public class StoreTests : PastTutorialTest
 			host.Tap("Purchase");
 			host.Wait(1);
 			Assert.Contains("PurchaseFailureReason: UserCancelled", Screen());
-			Assert.Contains("CoinsButton \"100\"", Screen());
 			host.Tap("ExitButton");
+			host.Wait(1);
+			Assert.Contains("CoinsButton \"100\"", Screen());
 
 			BuyPaid("$1.99");
 			Assert.Contains("CoinsButton \"400\"", Screen());
@@ -56,6 +60,7 @@ public class StoreTests : PastTutorialTest
 			host.Tap("PlayButton");
 			host.Wait(3);
 			Assert.Contains("| 500 | $3.98 | $1.99 | Close", Screen());
+			Assert.DoesNotContain("PotTile", Screen());
 			host.Tap("ExitButton");
 			host.Wait(1);
 			host.Tap("SpecialOfferButton");
@@ -63,9 +68,11 @@ public class StoreTests : PastTutorialTest
 			UnityPurchasing.PayNextPurchase = true;
 			host.Tap("BuyButton");
 			host.Wait(3);
+			host.Tap("ExitButton");
+			host.Wait(1);
 			string screen = Screen();
 			Assert.Contains("ScoreButton \"600\"", screen);
-			Assert.Matches("SpecialOfferButton \"[^\"]*\" \\(Hided\\) \\[disabled\\]", screen);
+			Assert.DoesNotContain("SpecialOfferButton", screen);
 		}
 		finally
 		{

@@ -28,6 +28,7 @@ namespace UnityEngine {
 	/// </summary>
 	public class Animator : Behaviour {
 		List<AnimationClip> clips = new List<AnimationClip>();
+		List<string> hiding = new List<string>();
 		[NonSerialized] string state = "";
 		[NonSerialized] AnimationClip clip;
 		[NonSerialized] float elapsed;
@@ -41,8 +42,17 @@ namespace UnityEngine {
 			clips.Add(new AnimationClip { name = name, length = length, events = events });
 		}
 
+		/// <summary>Player side: the scene's controller gives these states clips that scale the object to nothing.</summary>
+		public Animator Hides(params string[] states) {
+			hiding.AddRange(states);
+			return this;
+		}
+
 		/// <summary>Player side, for the `screen` command.</summary>
 		public string CurrentState => state;
+
+		/// <summary>The current state keeps the object scaled to nothing, so the pointer passes it by.</summary>
+		internal bool Hidden => hiding.Contains(state);
 
 		/// <summary>True once the object has been active for a frame.</summary>
 		public bool isInitialized => initialized;

@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine {
 	public static class Player {
 		static GameObject pressed, over; // what took the pointer down; what the pointer is over
+		static readonly HashSet<GameObject> backdrops = new HashSet<GameObject>();
 
 		public static void RegisterScene(int index, Action build) { Engine.scenes[index] = build; }
 
@@ -17,6 +18,22 @@ namespace UnityEngine {
 		public static void Reset() {
 			Engine.Reset();
 			pressed = over = null;
+			backdrops.Clear();
+		}
+
+		/// <summary>The scene's side: the object's graphic covers the screen, as a popup's backdrop does.</summary>
+		public static void Backdrop(GameObject go) { backdrops.Add(go); }
+
+		/// <summary>
+		/// What Unity's raycast can reach: an active object of the scene that no animator on it or above it keeps
+		/// scaled to nothing, with no active backdrop drawn after it (depth first, in creation order).
+		/// </summary>
+		public static bool CanHit(GameObject go) {
+			if (go == null || !go.activeInHierarchy || go.IsTemplate) return false;
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.gameObject.GetComponent<Animator>()?.Hidden == true) return false;
+			List<GameObject> drawn = Roots.SelectMany(r => Engine.Tree(r)).Where(g => g.activeInHierarchy).ToList();
+			return !drawn.Skip(drawn.IndexOf(go) + 1).Any(backdrops.Contains);
 		}
 
 		/// <summary>A template kept out of the scene: no messages, not found by searches.</summary>
@@ -54,14 +71,14 @@ namespace UnityEngine {
 		public static void PointerDown(GameObject target) {
 			MoveTo(target);
 			Input.pendingDown = Input.held = true;
-			GameObject down = Handler<IPointerDownHandler>(target);
-			pressed = down ?? Handler<IPointerClickHandler>(target);
+			GameObject down = Handler<IPointerDownHandler>(over);
+			pressed = down ?? Handler<IPointerClickHandler>(over);
 			Deliver<IPointerDownHandler>(down, (h, data) => h.OnPointerDown(data));
 		}
 
 		public static void PointerEnter(GameObject target) {
 			MoveTo(target);
-			Deliver<IPointerEnterHandler>(Handler<IPointerEnterHandler>(target), (h, data) => h.OnPointerEnter(data));
+			Deliver<IPointerEnterHandler>(Handler<IPointerEnterHandler>(over), (h, data) => h.OnPointerEnter(data));
 		}
 
 		/// <summary>Up to what took the down; click only if the click handler under the pointer is that same object.</summary>
@@ -72,17 +89,19 @@ namespace UnityEngine {
 			pressed = null;
 			if (target == null) return;
 			Deliver<IPointerUpHandler>(target, (h, data) => h.OnPointerUp(data));
-			if (over != null && Handler<IPointerClickHandler>(over) == target)
+			if (CanHit(over) && Handler<IPointerClickHandler>(over) == target)
 				Deliver<IPointerClickHandler>(target, (h, data) => h.OnPointerClick(data));
 		}
 
+		/// <summary>The mouse goes to the target; what a backdrop covers or an animator hides is not under the pointer.</summary>
 		static void MoveTo(GameObject target) {
-			over = target;
+			over = CanHit(target) ? target : null;
 			Input.mousePosition = ScreenPoint(target);
 		}
 
 		/// <summary>The object itself or its nearest ancestor with an active and enabled T.</summary>
 		static GameObject Handler<T>(GameObject go) {
+			if (go == null) return null;
 			for (Transform t = go.transform; t != null; t = t.parent)
 				if (t.gameObject.components.Any(c => c is T && ((Behaviour)c).isActiveAndEnabled)) return t.gameObject;
 			return null;
