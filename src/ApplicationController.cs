@@ -241,6 +241,7 @@ public class ApplicationController : ELSingleton<ApplicationController>
     {
     	ELSingleton<GameController>.Instance.HideWindow();	
     	ELSingleton<MainMenuController>.Instance.ShowWindow();
+    	ELSingleton<MainMenuController>.Instance.PlayMusic();
     }
     
     //--------
@@ -507,7 +508,8 @@ public class ApplicationController : ELSingleton<ApplicationController>
     
     /// <summary>
     /// Reads the last space-separated word of SystemInfo.operatingSystem as a version; for example
-    /// "X OS 12.1" yields 12.1. Returns null when that word has other characters.
+    /// "X OS 12.1" yields 12.1. Returns null when that word has other characters or is no version,
+    /// such as "12" or "12..1".
     /// </summary>
     public Version GetIOSSystemVersion() {
     	string osName = SystemInfo.operatingSystem;
@@ -519,8 +521,9 @@ public class ApplicationController : ELSingleton<ApplicationController>
 				string[] osNameSeparator = osName.Split(' ');
 				if (osNameSeparator != null && osNameSeparator.Length > 0) {
 					string currVersionStr = osNameSeparator[osNameSeparator.Length - 1];
-					if (currVersionStr != null && currVersionStr.Length > 0 && IsValidVersionString(currVersionStr)) {
-						return new Version(currVersionStr);
+					Version currVersion;
+					if (currVersionStr != null && currVersionStr.Length > 0 && IsValidVersionString(currVersionStr) && Version.TryParse(currVersionStr, out currVersion)) {
+						return currVersion;
 					}
 				}
 			}

@@ -68,15 +68,15 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
    }
 
    /// <summary>
-   /// startingWorld is passed on as the number of word rows to skip, so rows already parsed from a
+   /// startingWorld is passed on as the number of worlds to skip, so worlds already parsed from a
    /// partial download are not added twice.
    /// </summary>
    public void LoadLocalSettings (int startingWorld)
    {
    	  if (File.Exists (persistentLevelDataPath)) {
 				DebugWindow.StaticLog ("Using cached: WordAll.csv", 15f, uint.MaxValue, -1);
-   	  	FileStream stream = File.Open(persistentLevelDataPath, FileMode.Open);
-        StreamReader sr = new StreamReader(stream);
+   	  	using FileStream stream = File.Open(persistentLevelDataPath, FileMode.Open);
+        using StreamReader sr = new StreamReader(stream);
         string sContent = sr.ReadToEnd();
         ParseSettings (sContent, startingWorld);
    	  } else {
@@ -301,7 +301,10 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                     gameWorld.levelPacks = new List<LevelPack> ();
                     gameWorld.currentLevelPack = 0;
                     gameWorld.completed = false;
-                    levelSet.worlds.Add (gameWorld);
+                    // Worlds are counted across the sheet; only those at or past skipLevels are
+                    // added, and the rows of a skipped world stay with it.
+                    if (levelsCount >= skipLevels) levelSet.worlds.Add (gameWorld);
+                    levelsCount++;
                     break;
                 }
                 if (string.Equals (column, "Level Pack", System.StringComparison.OrdinalIgnoreCase)) {
@@ -352,10 +355,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                   	// One '0' per letter marks each letter of each variant as not yet unlocked.
                   	for (int j = 0; j < word.words.Length; j++) word.wordsUnlockedLetters [j] = (new string ('0', word.words [j].Length));
                     word.bonus = columns [columnsNames["Bonus"]];
-                    // Word rows are counted across all levels; only those at or past skipLevels
-                    // are added, while worlds, packs and levels are always added.
-                    if (levelsCount >= skipLevels) gameLevel.words.Add(word);
-                    levelsCount++;
+                    gameLevel.words.Add(word);
                     break;
                 }
                 

@@ -84,8 +84,14 @@ public class ApplicationSettings : ELSingleton<ApplicationSettings>
 	/// </summary>
 	public void LoadSettingCompleted()
 	{
-		// load user settings
-		Load();
+		// load user settings; a save cut short keeps what was read before the cut
+		try
+		{
+			Load();
+		}
+		catch (IOException)
+		{
+		}
 
 		compleateInvoke.Invoke(compleateInvokeMethod, 0);
 		// The flag is set only after the caller's completion method has been scheduled.
@@ -176,9 +182,9 @@ public class ApplicationSettings : ELSingleton<ApplicationSettings>
 
 		if (File.Exists(ApplicationSettingsFileName))
 		{
-			FileStream fs = File.Open(ApplicationSettingsFileName, FileMode.Open);
+			using FileStream fs = File.Open(ApplicationSettingsFileName, FileMode.Open);
 
-			BinaryReader reader = new BinaryReader(fs);
+			using BinaryReader reader = new BinaryReader(fs);
 
 			int version = (int)reader.ReadInt32();
 

@@ -41,8 +41,8 @@ public class CommonPanZoom : MonoBehaviour
 		// This is the scale at which each axis just covers the parent, plus a 0.01 margin, and the
 		// larger one wins so both axes cover. Example at scale 1: parent 10 wide and content 40
 		// wide gives 0.25, so 0.26.
-		float minScaleX = (parentRect.width / rect.width) / rectTransform.localScale.x;
-		float minScaleY = (parentRect.height / rect.height) / rectTransform.localScale.y;
+		float minScaleX = (parentRect.width / rect.width) * rectTransform.localScale.x;
+		float minScaleY = (parentRect.height / rect.height) * rectTransform.localScale.y;
 		minScale = Mathf.Max(minScaleX + 0.01f, minScaleY + 0.01f);
 	}
 

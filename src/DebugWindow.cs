@@ -87,9 +87,10 @@ public class DebugWindow : ELWindow<DebugWindow>
 
     private void UpdateLog(int tag, string msg, float time_s = 0.0f)
     {
-        // This changes only the first entry with this tag, and one must exist or lm is null.
+        // This changes only the first entry with this tag, and nothing when none has it.
         // Untagged entries all share -1.
         LogMessage lm = logList.Find(item => item.tag == tag);
+        if (lm == null) return;
 
         lm.msg = " " + msg;
         // A time of zero or less keeps the existing expiry.

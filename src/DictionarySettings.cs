@@ -12,9 +12,8 @@ public class DictionarySettings : ELTxtConfig<DictionarySettings>
 	{
 		base.LoadSettingsCompleted();
 
-		// Each line as split on '\n' is both key and value. Duplicate lines make ToDictionary
-		// throw, which leaves dictionary unset.
-		dictionary = config.Split(new char[] { '\n' }).ToDictionary(x => x, x => x);
+		// Each line as split on '\n' is both key and value. A repeated line is kept once.
+		dictionary = config.Split(new char[] { '\n' }).Distinct().ToDictionary(x => x, x => x);
 	}
 
 	/// <summary>

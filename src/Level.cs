@@ -584,7 +584,11 @@ public class LevelSet
 		public void LoadAll ()
 		  {
 		  	for (int i = 0; i < worlds.Count; i++) {
-		  		Load (i);
+		  		// A world save cut short keeps what was read before the cut.
+		  		try {
+		  			Load (i);
+		  		} catch (IOException) {
+		  		}
 		  	}
 	  }
 
@@ -596,8 +600,8 @@ public class LevelSet
 		{
 			  // OpenOrCreate does not truncate, so a shorter new save can leave old bytes after
 			  // its end; Load reads only what the structure describes.
-			  FileStream stream = File.Open (Application.persistentDataPath + "/w" + worlds [world].name.Trim ().Replace (" ", string.Empty) + ".dat", FileMode.OpenOrCreate);
-				BinaryWriter bw = new BinaryWriter (stream);
+			  using FileStream stream = File.Open (Application.persistentDataPath + "/w" + worlds [world].name.Trim ().Replace (" ", string.Empty) + ".dat", FileMode.OpenOrCreate);
+				using BinaryWriter bw = new BinaryWriter (stream);
 				// Format version written first; Load passes it down and skips all data below 100.
 				bw.Write (100);
 				worlds [world].Save (bw);
@@ -616,8 +620,8 @@ public class LevelSet
 				if (!File.Exists (filepath))
 						return;
 			  
-			  FileStream stream = File.Open (filepath, FileMode.Open);
-        BinaryReader br = new BinaryReader (stream);
+			  using FileStream stream = File.Open (filepath, FileMode.Open);
+        using BinaryReader br = new BinaryReader (stream);
         int version = br.ReadInt32 ();
 				worlds [world].Load (br, version);
 				br.Close ();

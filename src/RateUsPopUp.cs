@@ -152,7 +152,7 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
         RateAction();
         HidePopUp();
 
-        if (ELSingleton<GameController>.Instance.enabled)
+        if (ELSingleton<GameController>.Instance.isActiveAndEnabled)
         {
             ELSingleton<GameController>.Instance.SuccessLevelNormalNext();
         }
@@ -171,9 +171,11 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
     public void ExitButton()
     {
         HidePopUp();
-        // Unlike RateButton, this resumes the game without checking whether GameController is
-        // enabled.
-        ELSingleton<GameController>.Instance.SuccessLevelNormalNext();
+
+        if (ELSingleton<GameController>.Instance.isActiveAndEnabled)
+        {
+            ELSingleton<GameController>.Instance.SuccessLevelNormalNext();
+        }
 
         Dictionary<string, object> paramss = new Dictionary<string, object>();
         paramss.Add("usage", "no");

@@ -114,8 +114,8 @@ public class WorldWindow : ELWindow<WorldWindow>
                 Destroy(child.gameObject);
             }
 
-            //Adaptive resize
-            int worldRow = worldCount / 3 + 1;
+            //Adaptive resize, by the visible worlds as the grid below places them
+            int worldRow = ELSingleton<ApplicationLiveXmlSettings>.Instance.levelConfigs.GetRange(0, worldCount).FindAll(config => config.visible).Count / 3 + 1;
             float newValue = worldRow * WorldItem.WORLD_ITEM_HEIGHT;
             RectTransform rectTransformList = emptyObject.GetComponent<RectTransform>();
             rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, newValue);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,28 @@ public class LevelSheetTests : GameTest
 		Launch();
 		Assert.Contains("Using cached: WordAll.csv", output.ToString());
 		Assert.Contains("0/11", Screen());
+	}
+
+	[Fact]
+	public void SheetThatFailsAfterOthersLoadedIsFilledInFromTheLocalCopyWithoutRepeats()
+	{
+		Directory.CreateDirectory(dir);
+		string[] rows = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "WordAll.csv"));
+		// Sheet 0 holds the first world and names sheet 1, which is missing.
+		File.WriteAllLines(Path.Combine(dir, "sheet0.csv"), new[] { "1" + rows[0] }.Concat(rows.Skip(1).TakeWhile((row, i) => i == 0 || !row.StartsWith("World,"))));
+		host = new Host(dir);
+		Player.RegisterScene(1, () =>
+		{
+			Scenes.BuildScene1();
+			ApplicationLevelsSettings levels = UnityEngine.Object.FindObjectOfType<ApplicationLevelsSettings>();
+			levels.forceDownload = true;
+			typeof(ApplicationLevelsSettings).GetField("URLTemplate", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(levels, new Uri(dir + "/").AbsoluteUri + "sheet{1}.csv");
+		});
+		host.Wait(4);
+		Assert.Contains("Using local: WordAll.csv", output.ToString());
+		Assert.Contains("0/12", Screen());
+		Assert.Equal(new[] { "Meadow", "Forest", "River" }, ELSingleton<ApplicationLevelsSettings>.Instance.levelSet.worlds.Select(world => world.name));
+		Assert.Equal(2, ELSingleton<ApplicationLevelsSettings>.Instance.levelSet.worlds[1].levelPacks[0].levels[0].words.Count);
 	}
 
 	[Fact]

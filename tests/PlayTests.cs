@@ -36,6 +36,17 @@ public class PlayTests : PastTutorialTest
 	}
 
 	[Fact]
+	public void WordListWithRepeatedOrBlankLinesStillChecksWords()
+	{
+		Start();
+		DictionarySettings dictionary = ELSingleton<DictionarySettings>.Instance;
+		dictionary.config = "EAT\nSEAT\nEAT\n\n\n";
+		dictionary.LoadSettingsCompleted();
+		Assert.True(dictionary.checkWord("SEAT"));
+		Assert.False(dictionary.checkWord("TEAS"));
+	}
+
+	[Fact]
 	public void NormalLevelChecksWordsPaysBonusLettersAndMovesOn()
 	{
 		string Result() => host.Find("ResultText").GetComponent<Animator>().CurrentState;

@@ -98,7 +98,14 @@ public class PopUpTests : GameTest
 		host.Tap("ExitButton");
 		host.Wait(1);
 		ELSingleton<TutorialManager>.Instance.IsCompleted = true;
+		Restart();
 		ELSingleton<RateUsPopUp>.Instance.trigers = ELSingleton<ApplicationLiveXmlSettings>.Instance.rateItSettings.firstShow - 1;
+		// Closed from the menu, the prompt leaves the level steps alone: no trigger counts.
+		host.Tap("RateButton");
+		host.Wait(1);
+		host.Tap("ExitButton");
+		host.Wait(2);
+		Assert.DoesNotContain("[RateUs]", Screen());
 		host.Tap("PlayButton");
 		host.Wait(4);
 		foreach (string word in new[] { "EAT", "SEAT" })
@@ -113,6 +120,8 @@ public class PopUpTests : GameTest
 		Assert.Contains("[RateUs]", Screen());
 		host.Tap("RateCoinsButton");
 		Assert.Contains("OpenURL: market://details?id=com.example.words", output.ToString());
+		host.Wait(3);
+		Assert.Contains("PotTile(Clone) \"R\"", Screen());
 		Restart();
 		Assert.Equal("125", Text("CoinsButton"));
 		Assert.DoesNotContain("RateButton", Screen());

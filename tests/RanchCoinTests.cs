@@ -43,4 +43,21 @@ public class RanchCoinTests : PastTutorialTest
 		Assert.Contains("1. CoinButton (Show)", ranch);
 		Assert.DoesNotContain("CoinButton (Init)", ranch);
 	}
+
+	[Fact]
+	public void RanchOpensZoomedOutToJustCoverTheViewWhateverTheFieldsSceneScale()
+	{
+		StartPastTutorial();
+		host.Quit();
+		host = new Host(dir);
+		Player.RegisterScene(1, () =>
+		{
+			Scenes.BuildScene1();
+			Object.FindObjectOfType<RanchWindow>().panZoomView.transform.localScale = new Vector3(2, 2, 1);
+		});
+		host.Wait(4);
+		host.Tap("RanchButton");
+		host.Wait(1);
+		Assert.Equal(0.51f, host.Find("Field").transform.localScale.x, 3);
+	}
 }
