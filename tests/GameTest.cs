@@ -24,19 +24,25 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(output);
 	}
 
-	/// <summary>A new run of the game on this test's save folder, played up to the main menu.</summary>
-	protected Host Start()
+	/// <summary>A new run of the game on this test's save folder, played up to the main menu; scene changes the game's scene once it is built.</summary>
+	protected Host Start(Action scene = null)
 	{
 		host = new Host(dir);
+		if (scene != null)
+			Player.RegisterScene(1, () =>
+			{
+				Scenes.BuildScene1();
+				scene();
+			});
 		host.Wait(4);
 		return host;
 	}
 
 	/// <summary>Quits the running game and starts it again on the same save folder.</summary>
-	protected Host Restart()
+	protected Host Restart(Action scene = null)
 	{
 		host.Quit();
-		return Start();
+		return Start(scene);
 	}
 
 	protected string Screen()

@@ -17,15 +17,12 @@ public class LevelSheetTests : GameTest
 		void Launch()
 		{
 			host?.Quit();
-			host = new Host(dir);
-			Player.RegisterScene(1, () =>
+			Start(() =>
 			{
-				Scenes.BuildScene1();
 				ApplicationSettings settings = UnityEngine.Object.FindObjectOfType<ApplicationSettings>();
 				settings.deploymentEnviroment = DeploymentEnviroment.Fake;
 				settings.deploymentSettings.configURL = new Uri(web + "/").AbsoluteUri;
 			});
-			host.Wait(4);
 		}
 		Launch();
 		Assert.Contains("Using local: WordAll.csv", output.ToString());
@@ -46,15 +43,12 @@ public class LevelSheetTests : GameTest
 		string[] rows = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "WordAll.csv"));
 		// Sheet 0 holds the first world and names sheet 1, which is missing.
 		File.WriteAllLines(Path.Combine(dir, "sheet0.csv"), new[] { "1" + rows[0] }.Concat(rows.Skip(1).TakeWhile((row, i) => i == 0 || !row.StartsWith("World,"))));
-		host = new Host(dir);
-		Player.RegisterScene(1, () =>
+		Start(() =>
 		{
-			Scenes.BuildScene1();
 			ApplicationLevelsSettings levels = UnityEngine.Object.FindObjectOfType<ApplicationLevelsSettings>();
 			levels.forceDownload = true;
 			typeof(ApplicationLevelsSettings).GetField("URLTemplate", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(levels, new Uri(dir + "/").AbsoluteUri + "sheet{1}.csv");
 		});
-		host.Wait(4);
 		Assert.Contains("Using local: WordAll.csv", output.ToString());
 		Assert.Contains("0/12", Screen());
 		Assert.Equal(new[] { "Meadow", "Forest", "River" }, ELSingleton<ApplicationLevelsSettings>.Instance.levelSet.worlds.Select(world => world.name));

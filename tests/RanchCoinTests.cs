@@ -48,14 +48,7 @@ public class RanchCoinTests : PastTutorialTest
 	public void RanchOpensZoomedOutToJustCoverTheViewWhateverTheFieldsSceneScale()
 	{
 		StartPastTutorial();
-		host.Quit();
-		host = new Host(dir);
-		Player.RegisterScene(1, () =>
-		{
-			Scenes.BuildScene1();
-			Object.FindObjectOfType<RanchWindow>().panZoomView.transform.localScale = new Vector3(2, 2, 1);
-		});
-		host.Wait(4);
+		Restart(() => Object.FindObjectOfType<RanchWindow>().panZoomView.transform.localScale = new Vector3(2, 2, 1));
 		host.Tap("RanchButton");
 		host.Wait(1);
 		Assert.Equal(0.51f, host.Find("Field").transform.localScale.x, 3);
