@@ -59,8 +59,8 @@ public class ApplicationController : ELSingleton<ApplicationController>
 	{
 		for(int i = 0; i < ELSingleton<ApplicationLiveXmlSettings>.Instance.localPushSettings.count; ++i)
 		{
-			ELSingleton<LanguageSettings>.Instance.DecodeEncodedNonAsciiCharactersTest(ELSingleton<LanguageSettings>.Instance.getString(350 + i));
-			ELSingleton<LanguageSettings>.Instance.DecodeEncodedNonAsciiCharactersTest(ELSingleton<LanguageSettings>.Instance.getString(360 + i));
+			ELSingleton<LanguageSettings>.Instance.DecodeEncodedNonAsciiCharactersTest(ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_LOCAL_PUSH_0 + i));
+			ELSingleton<LanguageSettings>.Instance.DecodeEncodedNonAsciiCharactersTest(ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_DAILY_REWARD_LOCAL_PUSH_0 + i));
 		}
 	}
 	

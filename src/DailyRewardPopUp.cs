@@ -67,8 +67,8 @@ public class DailyRewardPopUp : CommonPopUp<DailyRewardPopUp> {
         if(ApplicationSettings.GetEpochTime() > lastShow + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.delay) {
             base.ShowPopUp();
 
-            messageTextA.text = ELSingleton<LanguageSettings>.Instance.getString(220);
-            messageTextB.text = ELSingleton<LanguageSettings>.Instance.getString(221);
+            messageTextA.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_DAILY_REWARD_START);
+            messageTextB.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_DAILY_REWARD_END);
 
             // The open, close, shuffle and message chain runs on timers; CancelInvoke in
             // ExitButton stops it mid-way.

@@ -17,7 +17,7 @@ public class EndOfGamePopUp : CommonPopUp<EndOfGamePopUp> {
     /// </summary>
     public void ShowPopUp() {
         base.ShowPopUp();
-        messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(480);
+        messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_END_OF_GAME_MESSAGE_TEXT);
     }
 
     /// <summary>

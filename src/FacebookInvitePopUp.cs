@@ -33,10 +33,10 @@ public class FacebookInvitePopUp : CommonPopUp<FacebookInvitePopUp> {
     }
 
     public void ShowPopUp() {
-        textTitle.text = ELSingleton<LanguageSettings>.Instance.getString(240);
-        textLeft.text = ELSingleton<LanguageSettings>.Instance.getString(241);
+        textTitle.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_INVITE_TITLE);
+        textLeft.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_INVITE_PRIZE_LEFT);
         // Right-hand text gets the configured coin reward filled into the localized format string.
-        textRight.text = string.Format(ELSingleton<LanguageSettings>.Instance.getString(242), ELSingleton<ApplicationLiveXmlSettings>.Instance.facebookInviteConfig.coins);
+        textRight.text = string.Format(ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_INVITE_PRIZE_RIGHT), ELSingleton<ApplicationLiveXmlSettings>.Instance.facebookInviteConfig.coins);
 
         base.ShowPopUp();
         ELSingleton<AnalyticsManager>.Instance.Event("facebookInvite", new Dictionary<string, object> { { "completion", "tapped"} });

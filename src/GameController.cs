@@ -764,14 +764,14 @@ public class GameController : ELWindow<GameController>
             board.SetSpecial(level.isTimerOn);
             if (level.isTimerOn)
             {
-                board.LevelText = LanguageSettings.Instance.getString(400);
+                board.LevelText = LanguageSettings.Instance.getString(LanguageSettings.CONST_TEXT_GAME_TIMER);
             }
             else
             {
-                board.LevelText = LanguageSettings.Instance.getString(410) + ApplicationLiveXmlSettings.Instance.coinReward.specialLetter + LanguageSettings.Instance.getString(411);
+                board.LevelText = LanguageSettings.Instance.getString(LanguageSettings.CONST_TEXT_GAME_INTRO_0) + ApplicationLiveXmlSettings.Instance.coinReward.specialLetter + LanguageSettings.Instance.getString(LanguageSettings.CONST_TEXT_GAME_INTRO_1);
             }
             // Shows round numbers starting from one, for example "2/4" for current 1 and max 3.
-            board.RoundText = LanguageSettings.Instance.getString(401) + (level.current + 1) + "/" + (level.max + 1);
+            board.RoundText = LanguageSettings.Instance.getString(LanguageSettings.CONST_TEXT_GAME_ROUND) + (level.current + 1) + "/" + (level.max + 1);
             board.SetWordSpecial(levelObject.words[level.current], levelObject.completed);
             board.SetTime(level.timeCurrent, level.timeMax);
             pot.SetSpecial();

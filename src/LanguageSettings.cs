@@ -50,7 +50,7 @@ public class LanguageSettings : ELLanguageConfig<LanguageSettings>
 
     public const int CONST_TEXT_GAME_PACK_SUCCESS_COMPLETE = 430;
     
-    public const int CONST_TEXT_GAME_WORD_SUCCESS = 440;
+    public const int CONST_TEXT_GAME_WORLD_SUCCESS = 440;
 
     public const int CONST_TEXT_GAME_WORLD_RANCH_SUCCESS = 450;
     public const int CONST_TEXT_GAME_WISHING_WELL_POP_UP_MESSAGE_TEXT = 460;

@@ -58,10 +58,10 @@ public class LevelSuccessPopUp : CommonPopUp<LevelSuccessPopUp> {
         levelNextType = aLevelNextType;
 
         if(aLevelCurrentType == LevelType.Normal) {
-            levelText.GetComponent<Text>().text = aLevelName + ELSingleton<LanguageSettings>.Instance.getString(420);
+            levelText.GetComponent<Text>().text = aLevelName + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_LEVEL_SUCCESS_COMPLETE_NORMAL);
         } else {
             // Special levels show collected and total coins instead of the level name.
-            levelText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(421) + aCoinsCurrent + ELSingleton<LanguageSettings>.Instance.getString(422) + aCoinsTotal + ELSingleton<LanguageSettings>.Instance.getString(423);
+            levelText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_LEVEL_SUCCESS_COMPLETE_SPECIAL_0) + aCoinsCurrent + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_LEVEL_SUCCESS_COMPLETE_SPECIAL_1) + aCoinsTotal + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_LEVEL_SUCCESS_COMPLETE_SPECIAL_2);
         }
 
         int current = UnityEngine.Random.Range(0, titles.Length);

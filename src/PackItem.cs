@@ -34,8 +34,7 @@ public class PackItem : MonoBehaviour
         text.text = mainSet.worlds[world].levelPacks[packIndex].name;
 
         Text texts = transform.Find("LevelState").GetComponent<Text>();
-        // The label is the pack's GetWordsLen value followed by localized string 203.
-        texts.text = mainSet.worlds[world].levelPacks[packIndex].GetWordsLen() + ELSingleton<LanguageSettings>.Instance.getString(203);
+        texts.text = mainSet.worlds[world].levelPacks[packIndex].GetWordsLen() + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_LETTERS_MAX);
 
         checkbox.gameObject.SetActive(packComleted);
         GameObject lockObject = transform.Find("Lock").gameObject;

@@ -24,7 +24,7 @@ public class PackSuccessPopUp : CommonPopUp<PackSuccessPopUp>
 
         Sprite[] icons = ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons;
         icon.gameObject.GetComponent<Image>().sprite = icons[aWorldIndex % icons.Length];
-        packText.GetComponent<Text>().text = aPackName + ELSingleton<LanguageSettings>.Instance.getString(430);
+        packText.GetComponent<Text>().text = aPackName + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_PACK_SUCCESS_COMPLETE);
 
         // Picks a random title; if it matches the one already shown, steps to the next so two
         // packs in a row never share a title, unless titles has one entry.

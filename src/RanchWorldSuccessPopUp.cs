@@ -35,7 +35,7 @@ public class RanchWorldSuccessPopUp : CommonPopUp<RanchWorldSuccessPopUp>
             ShowPopUp();
 
             icon.gameObject.GetComponent<Image>().sprite = icons[aWorldIndex % icons.Length];
-            packText.GetComponent<Text>().text = aPackName + ELSingleton<LanguageSettings>.Instance.getString(450);
+            packText.GetComponent<Text>().text = aPackName + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_WORLD_RANCH_SUCCESS);
 
             int n = Random.Range(0, titles.Length);
 

@@ -58,7 +58,7 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
             // version, though triggers keep counting.
             if (!consumed)
             {
-                rateText.text = ELSingleton<LanguageSettings>.Instance.getString((settings.coins > 0) ? 211 : 210);
+                rateText.text = ELSingleton<LanguageSettings>.Instance.getString((settings.coins > 0) ? LanguageSettings.CONST_TEXT_MENU_RATE_IT_COINS : LanguageSettings.CONST_TEXT_MENU_RATE_IT_NO_COINS);
                 coinsText.text = string.Empty + settings.coins;
                 if (settings.coins > 0)
                 {
@@ -92,9 +92,9 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
     {
         RateItSettings settings = ELSingleton<ApplicationLiveXmlSettings>.Instance.rateItSettings;
 
-        // With a coin reward, text 211 and the coin button are shown; otherwise text 210 and the
+        // With a coin reward, the coin text and button are shown; otherwise the plain text and
         // plain button.
-        rateText.text = ELSingleton<LanguageSettings>.Instance.getString((settings.coins > 0) ? 211 : 210);
+        rateText.text = ELSingleton<LanguageSettings>.Instance.getString((settings.coins > 0) ? LanguageSettings.CONST_TEXT_MENU_RATE_IT_COINS : LanguageSettings.CONST_TEXT_MENU_RATE_IT_NO_COINS);
         coinsText.text = string.Empty + settings.coins;
         if (settings.coins > 0)
         {

@@ -54,7 +54,7 @@ public class RemoveAdsPopUp : CommonPopUp<RemoveAdsPopUp>
             // Without a store price the text keeps its previous content.
             if (tStrPrice != null)
             {
-                text.text = string.Format(ELSingleton<LanguageSettings>.Instance.getString(540), tStrPrice);
+                text.text = string.Format(ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_REMOVE_ADS_POP_UP), tStrPrice);
             }
             isShown = true;
             // Saves at once so isShown persists and the offer never repeats after a restart.

@@ -27,11 +27,11 @@ public class SettingsPopUp : CommonPopUp<SettingsPopUp>
 
         if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.FreeWithAds)
         {
-            versionText.text = ELSingleton<LanguageSettings>.Instance.getString(1);
+            versionText.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_FREE_WITH_ADS_VERSION);
         }
         else if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.PaidNoAds)
         {
-            versionText.text = ELSingleton<LanguageSettings>.Instance.getString(2);
+            versionText.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_PAID_NO_ADS_VERSION);
         }
 
         // Checkbox states are set after the base show so they reflect current mute settings each

@@ -26,11 +26,11 @@ public class ShopPrompt : MonoBehaviour
         {
             if (ELSingleton<ApplicationSettings>.Instance.gameVersion == GameVersion.FreeWithAds)
             {
-                this.text.text = ELSingleton<LanguageSettings>.Instance.getString(470);
+                this.text.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_SHOP_PROMPT_FREE_WITH_ADS_TEXT);
             }
             else
             {
-                this.text.text = ELSingleton<LanguageSettings>.Instance.getString(471);
+                this.text.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_SHOP_PROMPT_PAID_NO_ADS_TEXT);
             }
 
             this.gameObject.SetActive(true);

@@ -53,7 +53,7 @@ public class SpecialOfferPopUp : CommonPopUp<SpecialOfferPopUp>
         if (index != -1)
         {
 
-            messageText.text = ELSingleton<LanguageSettings>.Instance.getString(550);
+            messageText.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_SPECIAL_OFFER_POP_UP);
             itemCoinsText.text = ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps[index].amount.ToString();
 
             string tStrPrice = ELSingleton<IapManager>.Instance.getPriceString(ELSingleton<ApplicationLiveXmlSettings>.Instance.iaps[index].iap);

@@ -18,8 +18,8 @@ public class TutorialHintShufflePopUp : CommonPopUp<TutorialHintShufflePopUp>
     {
         base.ShowPopUp();
 
-        // Text 520 is the shuffle hint; hintText shows the hint cost from live config.
-        hintShuffleText.GetComponent<UnityEngine.UI.Text>().text = ELSingleton<LanguageSettings>.Instance.getString(520);
+        // hintText shows the hint cost from live config.
+        hintShuffleText.GetComponent<UnityEngine.UI.Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_TUTORIAL_HINT);
         hintText.GetComponent<UnityEngine.UI.Text>().text = ELSingleton<ApplicationLiveXmlSettings>.Instance.hint.cost.ToString();
     }
 

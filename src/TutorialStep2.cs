@@ -46,7 +46,7 @@ public class TutorialStep2 : ELWindow<TutorialStep2>
 
 	public void ShowBubble1()
 	{
-		message.text = ELSingleton<LanguageSettings>.Instance.getString(500);
+		message.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_TUTORIAL_HELP_ME);
 
 		bubble.GetComponent<Animator>().Play("Init");
 		bubble.GetComponent<Animator>().SetTrigger("Show");
@@ -59,7 +59,7 @@ public class TutorialStep2 : ELWindow<TutorialStep2>
 
 	public void ShowBubble2()
 	{
-		message.text = ELSingleton<LanguageSettings>.Instance.getString(501);
+		message.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_TUTORIAL_LETS_GO);
 
 		bubble.GetComponent<Animator>().Play("Init");
 		bubble.GetComponent<Animator>().SetTrigger("Show");

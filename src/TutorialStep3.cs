@@ -43,7 +43,7 @@ public class TutorialStep3 : ELWindow<TutorialStep3>
 
 	public void ShowBubbleStageOne()
 	{
-		message.text = ELSingleton<LanguageSettings>.Instance.getString(510);
+		message.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_TUTORIAL_SWIPE);
 
 		bubble.GetComponent<Animator>().SetTrigger("Show");
 	}

@@ -58,7 +58,7 @@ public class TutorialStep5 : ELWindow<TutorialStep5>
 
 	public void ShowBubble1()
 	{
-		message.text = ELSingleton<LanguageSettings>.Instance.getString(502);
+		message.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_TUTORIAL_WE_DID_IT);
 
 		bubble.GetComponent<Animator>().Play("Init");
 		bubble.GetComponent<Animator>().SetTrigger("Show");

@@ -16,7 +16,7 @@ public class UpgradePopUp : CommonPopUp<UpgradePopUp>
     public bool ShowPopUp()
     {
         // Version strings must parse as System.Version, such as 1.0.4; other formats throw.
-        text.text = ELSingleton<LanguageSettings>.Instance.getString(230);
+        text.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_FORCE_NEW_VERSION);
 
         System.Version currentVersion = new System.Version(Application.version);
         System.Version upgradedVersion = new System.Version(ELSingleton<ApplicationLiveXmlSettings>.Instance.forceUpgradeConfig.version);

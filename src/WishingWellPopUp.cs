@@ -31,7 +31,7 @@ public class WishingWellPopUp : CommonPopUp<WishingWellPopUp>
         int pointsCurrent = ELSingleton<WishingWellManager>.Instance.pointsCurrent;
         int pointsMax = ELSingleton<WishingWellManager>.Instance.pointsMax;
         bool isFull = ELSingleton<WishingWellManager>.Instance.isFull;
-        messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(460);
+        messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_WISHING_WELL_POP_UP_MESSAGE_TEXT);
 
         // Zero points or a zero maximum hide the bar, which also keeps the division away from a
         // zero divisor.

@@ -35,7 +35,7 @@ public class WorldItem : CommonButton
             ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons[worldIndex % ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons.Length]);
 
         Text name = gameObject.transform.Find("Name").GetComponent<Text>();
-        name.text = worldIndex<0 ? ELSingleton<LanguageSettings>.Instance.getString(204) : mainSet.worlds[worldIndex].name;
+        name.text = worldIndex<0 ? ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_COMING_SOON) : mainSet.worlds[worldIndex].name;
 
         // Placeholders never show the completed mark.
         if (worldIndex >= 0 && mainSet.worlds[worldIndex].completed)

@@ -25,7 +25,7 @@ public class WorldSuccessPopUp : CommonPopUp<WorldSuccessPopUp>
 		// The modulo wraps world indexes past the icon count, so world 5 with 4 icons uses icon 1.
 		this.icon.gameObject.GetComponent<Image>().sprite = icons[aWorldIndex % icons.Length];
 
-		this.messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(440);
+		this.messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_WORLD_SUCCESS);
 
 		this.worldText.GetComponent<Text>().text = aWorldName;
 

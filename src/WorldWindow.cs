@@ -159,7 +159,7 @@ public class WorldWindow : ELWindow<WorldWindow>
             }
         }
 
-        titleText.text = ELSingleton<LanguageSettings>.Instance.getString(202);
+        titleText.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_TODO);
     }
 
     public void PlayButton(int worldIndex)
