@@ -11,8 +11,8 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		int data = Array.IndexOf(args, "--data");
-		Host host = new Host(data >= 0 ? args[data + 1] : Path.Combine(Directory.GetCurrentDirectory(), "save"));
+		int dataIndex = Array.IndexOf(args, "--data");
+		Host host = new Host(dataIndex >= 0 ? args[dataIndex + 1] : Path.Combine(Directory.GetCurrentDirectory(), "save"));
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -389,10 +389,10 @@ public class ApplicationController : ELSingleton<ApplicationController>
     //--------
     public void ShowRanchAfterMainMenuInvoke()
     {
-    	bool isRanchUnlocked = !ELSingleton<TutorialManager>.Instance.IsCompleted;
+    	bool isTutorialPending = !ELSingleton<TutorialManager>.Instance.IsCompleted;
     	
     	ELSingleton<MainMenuController>.Instance.HideWindow();	
-    	ELSingleton<RanchWindow>.Instance.SetEnterSequence(isRanchUnlocked ? RanchWindow.RanchWindowEnterState.EnterFromMenuTutorial: RanchWindow.RanchWindowEnterState.EnterFromMenu);
+    	ELSingleton<RanchWindow>.Instance.SetEnterSequence(isTutorialPending ? RanchWindow.RanchWindowEnterState.EnterFromMenuTutorial: RanchWindow.RanchWindowEnterState.EnterFromMenu);
     	ELSingleton<RanchWindow>.Instance.ShowWindow();
     }
     
@@ -518,9 +518,9 @@ public class ApplicationController : ELSingleton<ApplicationController>
 			// Trimming first keeps a trailing space from making the last word empty.
 			osName = osName.Trim();
 			if (osName != null && osName.Length > 0) {
-				string[] osNameSeparator = osName.Split(' ');
-				if (osNameSeparator != null && osNameSeparator.Length > 0) {
-					string currVersionStr = osNameSeparator[osNameSeparator.Length - 1];
+				string[] osNameParts = osName.Split(' ');
+				if (osNameParts != null && osNameParts.Length > 0) {
+					string currVersionStr = osNameParts[osNameParts.Length - 1];
 					Version currVersion;
 					if (currVersionStr != null && currVersionStr.Length > 0 && IsValidVersionString(currVersionStr) && Version.TryParse(currVersionStr, out currVersion)) {
 						return currVersion;

@@ -56,10 +56,10 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
 		WWW downloadTask = new WWW (liveDataURL);
         StartCoroutine (WaitForLoadLiveSettings (downloadTask));
    	  } else if (ApplicationSettings.Instance.deploymentSettings.downloadConfigs || forceDownload) {
-			string gid = ApplicationSettings.Instance.deploymentSettings.levelConfigDocId;
-			string url2 = string.Format (URLTemplate, gid, nextSheet);
-			DebugWindow.StaticLog("Downloading: " + url2, 15f, uint.MaxValue, -1);
-			WWW downloadTask = new WWW (url2);
+			string docId = ApplicationSettings.Instance.deploymentSettings.levelConfigDocId;
+			string sheetUrl = string.Format (URLTemplate, docId, nextSheet);
+			DebugWindow.StaticLog("Downloading: " + sheetUrl, 15f, uint.MaxValue, -1);
+			WWW downloadTask = new WWW (sheetUrl);
 			StartCoroutine (WaitForLoadSettings (downloadTask));
       	} else {
     	    // With downloading disabled the cached or bundled sheet is used instead.
@@ -82,8 +82,8 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
    	  } else {
 				DebugWindow.StaticLog ("Using local: WordAll.csv", 15f, uint.MaxValue, -1);
    	  	  // Falls back to the bundled resource when no cached copy exists.
-   	  	  TextAsset levelXmlData = (TextAsset) Resources.Load ("WordAll", typeof(TextAsset));
-   	  	  ParseSettings (levelXmlData.text, startingWorld);
+   	  	  TextAsset levelCsvData = (TextAsset) Resources.Load ("WordAll", typeof(TextAsset));
+   	  	  ParseSettings (levelCsvData.text, startingWorld);
    	  }
    	  
    	  levelSet.LoadAll ();
@@ -125,10 +125,10 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
 		    // Keeps requesting sheets until one leaves its top-left cell empty; then progress is
 		    // loaded and the callback fires once.
 		    if (nextSheet != null) {
-			    	string gid = ApplicationSettings.Instance.deploymentSettings.levelConfigDocId;
-						string url2 = string.Format (URLTemplate, gid, nextSheet);
-						DebugWindow.StaticLog("Downloading: " + url2, 15f, uint.MaxValue, -1);
-						WWW downloadTask = new WWW (url2);
+			    	string docId = ApplicationSettings.Instance.deploymentSettings.levelConfigDocId;
+						string sheetUrl = string.Format (URLTemplate, docId, nextSheet);
+						DebugWindow.StaticLog("Downloading: " + sheetUrl, 15f, uint.MaxValue, -1);
+						WWW downloadTask = new WWW (sheetUrl);
 						StartCoroutine (WaitForLoadSettings (downloadTask));
 				} else {
    	    	levelSet.LoadAll ();
@@ -148,14 +148,14 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
      {
         List<List<string>> ret = new List<List<string>>();
         int istrLen = srcCSV.Length;
-        int prevIndex = 0;
-        List<string> newColumn = new List<string>();
+        int index = 0;
+        List<string> currentRow = new List<string>();
         string currString = string.Empty;
         bool inString = false;
 
-        while (prevIndex < istrLen)
+        while (index < istrLen)
         {
-            char currchar = srcCSV[prevIndex++];
+            char currchar = srcCSV[index++];
 
             switch (currchar)
             {
@@ -172,16 +172,16 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                         else
                         {
                             // Be sure we have a next character.
-                            if (prevIndex >= istrLen)
+                            if (index >= istrLen)
                             {
                                 break;
                             }
                             // Look for a double quote.  This is how it's escaped.  It means
                             // that there is an actual '\"' character in the string
-                            else if ('\"' == srcCSV[prevIndex])
+                            else if ('\"' == srcCSV[index])
                             {
                                 currString += "\"";
-                                prevIndex++;
+                                index++;
                             }
                             // Otherwise, we are done with the string.
                             else
@@ -204,7 +204,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                         }
                         else
                         {
-                            newColumn.Add(currString);
+                            currentRow.Add(currString);
                             currString = string.Empty;
                         }
                         break;
@@ -222,9 +222,9 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                         }
                         else
                         {
-                            newColumn.Add(currString);
-                            ret.Add(newColumn);
-                            newColumn = new List<string>();
+                            currentRow.Add(currString);
+                            ret.Add(currentRow);
+                            currentRow = new List<string>();
                             currString = string.Empty;
                         }
                         break;
@@ -247,12 +247,12 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
         }
         
         // Add the last string to the columns.
-        newColumn.Add(currString);
+        currentRow.Add(currString);
 
         // Add the column to the lines.
-        ret.Add(newColumn);
+        ret.Add(currentRow);
 
-        newColumn = new List<string>();
+        currentRow = new List<string>();
         return ret; 
     }
 
@@ -272,7 +272,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
         return ret;
     }
 
-		public void ParseSettings (string data, int skipLevels = 0)
+		public void ParseSettings (string data, int skipWorlds = 0)
 		{
     		List<List<string>> csvArray = ParseCSV (data);
     		Dictionary <string, int> columnsNames = ParseCSVTitles (csvArray);
@@ -286,7 +286,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
         LevelPack gamePack = null;
         Level gameLevel = null;
         SingleWord word = null;
-        int levelsCount = 0;
+        int worldsCount = 0;
         // Row 0 is the header. A row's first non-empty cell decides its kind and the rest of the
         // row is ignored after that.
         for (int i = 1; i < csvArray.Count; i++) {
@@ -301,10 +301,10 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                     gameWorld.levelPacks = new List<LevelPack> ();
                     gameWorld.currentLevelPack = 0;
                     gameWorld.completed = false;
-                    // Worlds are counted across the sheet; only those at or past skipLevels are
+                    // Worlds are counted across the sheet; only those at or past skipWorlds are
                     // added, and the rows of a skipped world stay with it.
-                    if (levelsCount >= skipLevels) levelSet.worlds.Add (gameWorld);
-                    levelsCount++;
+                    if (worldsCount >= skipWorlds) levelSet.worlds.Add (gameWorld);
+                    worldsCount++;
                     break;
                 }
                 if (string.Equals (column, "Level Pack", System.StringComparison.OrdinalIgnoreCase)) {
@@ -435,9 +435,9 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
 	{
     	for (int i=0; i<levelSet.worlds[aWorld].levelPacks[aPack].levels[aLevel].words.Count; i++)
     	{
-        SingleWord sword = levelSet.worlds[aWorld].levelPacks[aPack].levels[aLevel].words[i];
-        sword.wordsUnlockedLetters = new string [sword.words.Length];
-        for (int j = 0; j < sword.words.Length; j++) sword.wordsUnlockedLetters [j] = (new string ('0', sword.words [j].Length));
+        SingleWord word = levelSet.worlds[aWorld].levelPacks[aPack].levels[aLevel].words[i];
+        word.wordsUnlockedLetters = new string [word.words.Length];
+        for (int j = 0; j < word.words.Length; j++) word.wordsUnlockedLetters [j] = (new string ('0', word.words [j].Length));
     	}
 	}
 }

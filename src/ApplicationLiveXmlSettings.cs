@@ -83,8 +83,8 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
 		tutorial.hintShufflePopupFailed = intXPathed("/live_application/tutorial/@hint_shuffle_popup_failed");
 
         // Per-version IAP list. The XPath positions are 1-based, hence i + 1.
-        int iapCount = elementCountVersion("/iap");
-		for (int i = 0; i < iapCount; i++)
+        int count = elementCountVersion("/iap");
+		for (int i = 0; i < count; i++)
 		{
 			Iap iap = new Iap();
 			iap.icon = intXPathedVersion(string.Format("/iap[{0}]/@icon", i + 1));
@@ -132,9 +132,8 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
 		ELSingleton<FyberManager>.Instance.rewardedVideo.configShowMax = intXPathed("/live_application/fyber/@rewarded_video_show_max");
 		ELSingleton<FyberManager>.Instance.rewardedVideo.configRewardCoins = intXPathed("/live_application/fyber/@rewarded_video_reward_coins");
 
-        // iapCount is reused here and below as a plain element counter for each list.
-        iapCount = elementCount("/live_application/level");
-        for (int i = 0; i < iapCount; i++)
+        count = elementCount("/live_application/level");
+        for (int i = 0; i < count; i++)
         {
             LevelConfig level = new LevelConfig();
 			level.price = intXPathed(string.Format("/live_application/level[{0}]/@price", i + 1));
@@ -161,8 +160,8 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
         fbLikeSettings.fbLike = stringXPathed("/live_application/fb_like/@url");
         fbLikeSettings.prize = intXPathed("/live_application/fb_like/@prize");
 
-        iapCount = elementCount("/live_application/wishing_well");
-        for (int i = 0; i < iapCount; i++)
+        count = elementCount("/live_application/wishing_well");
+        for (int i = 0; i < count; i++)
         {
             WishingWellConfig well = new WishingWellConfig();
             well.points = intXPathed(string.Format("/live_application/wishing_well[{0}]/@points", i + 1));
@@ -180,8 +179,8 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
         // Lists are recreated here rather than appended to, so the structs never keep a null list
         // after loading.
         whatsNewConfig.items = new List<WhatsNewItem>();
-        iapCount = elementCount("/live_application/whats_new_item");
-        for (int i = 0; i < iapCount; i++)
+        count = elementCount("/live_application/whats_new_item");
+        for (int i = 0; i < count; i++)
         {
             WhatsNewItem whatsNewItem = new WhatsNewItem();
             whatsNewItem.textId = intXPathed(string.Format("/live_application/whats_new_item[{0}]/@text_id", i + 1));
@@ -191,8 +190,8 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
         dailyRewardSettings.tiers = new List<DailyRewardTier>();
         // Config minutes become seconds here, e.g. delay="5" gives 300.
         dailyRewardSettings.delay = intXPathed("/live_application/daily_reward/@delay") * 60;
-        iapCount = elementCount("/live_application/daily_reward/tier");
-        for (int i = 0; i < iapCount; i++)
+        count = elementCount("/live_application/daily_reward/tier");
+        for (int i = 0; i < count; i++)
         {
             DailyRewardTier tier = new DailyRewardTier();
             tier.chanse = intXPathed(string.Format("/live_application/daily_reward/tier[{0}]/@chanse", i + 1));
@@ -212,8 +211,8 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
         // The harvest timer is in seconds; one coins entry a world, in world order.
         ranchCoinsSettings.timer = intXPathed("/live_application/ranch_coins/@timer");
         ranchCoinsSettings.world = new List<RanchCoinsWorld>();
-        iapCount = elementCount("/live_application/ranch_coins/world");
-        for (int i = 0; i < iapCount; i++)
+        count = elementCount("/live_application/ranch_coins/world");
+        for (int i = 0; i < count; i++)
         {
             RanchCoinsWorld world = new RanchCoinsWorld();
             world.coins = intXPathed(string.Format("/live_application/ranch_coins/world[{0}]/@coins", i + 1));
@@ -233,20 +232,20 @@ public class ApplicationLiveXmlSettings : ELXmlConfig<ApplicationLiveXmlSettings
 
         // All fb_invite attributes are optional: ints default to 0 and strings to null, so callers
         // must handle null URLs and text.
-        string xPath2 = "/live_application/fb_invite/@coins";
-        facebookInviteConfig.coins = elementXPathed(xPath2) != null ? intXPathed(xPath2) : 0;
-        xPath2 = "/live_application/fb_invite/@friends_count";
-        facebookInviteConfig.friends = elementXPathed(xPath2) != null ? intXPathed(xPath2) : 0;
-        xPath2 = "/live_application/fb_invite/@app_invite_url";
-        facebookInviteConfig.invite_url = elementXPathed(xPath2) != null ? stringXPathed(xPath2) : null;
-        xPath2 = "/live_application/fb_invite/@share_url";
-        facebookInviteConfig.share_url = elementXPathed(xPath2) != null ? stringXPathed(xPath2) : null;
-        xPath2 = "/live_application/fb_invite/@img_url";
-        facebookInviteConfig.img_url = elementXPathed(xPath2) != null ? stringXPathed(xPath2) : null;
-        xPath2 = "/live_application/fb_invite/@title";
-        facebookInviteConfig.title = elementXPathed(xPath2) != null ? stringXPathed(xPath2) : null;
-        xPath2 = "/live_application/fb_invite/@desc";
-        facebookInviteConfig.description = elementXPathed(xPath2) != null ? stringXPathed(xPath2) : null;
+        string inviteXPath = "/live_application/fb_invite/@coins";
+        facebookInviteConfig.coins = elementXPathed(inviteXPath) != null ? intXPathed(inviteXPath) : 0;
+        inviteXPath = "/live_application/fb_invite/@friends_count";
+        facebookInviteConfig.friends = elementXPathed(inviteXPath) != null ? intXPathed(inviteXPath) : 0;
+        inviteXPath = "/live_application/fb_invite/@app_invite_url";
+        facebookInviteConfig.invite_url = elementXPathed(inviteXPath) != null ? stringXPathed(inviteXPath) : null;
+        inviteXPath = "/live_application/fb_invite/@share_url";
+        facebookInviteConfig.share_url = elementXPathed(inviteXPath) != null ? stringXPathed(inviteXPath) : null;
+        inviteXPath = "/live_application/fb_invite/@img_url";
+        facebookInviteConfig.img_url = elementXPathed(inviteXPath) != null ? stringXPathed(inviteXPath) : null;
+        inviteXPath = "/live_application/fb_invite/@title";
+        facebookInviteConfig.title = elementXPathed(inviteXPath) != null ? stringXPathed(inviteXPath) : null;
+        inviteXPath = "/live_application/fb_invite/@desc";
+        facebookInviteConfig.description = elementXPathed(inviteXPath) != null ? stringXPathed(inviteXPath) : null;
 
         specialOfferConfig.session = intXPathed("/live_application/special_offer/@session");
         // Timers are also given in minutes and stored as seconds, e.g. timer_on="30" gives 1800.

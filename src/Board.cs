@@ -210,8 +210,8 @@ public class Board : MonoBehaviour {
 		float yStart = 1.70f;
 		float yInterval = -0.9f;
 		float xInterval = 0.9f;
-		float xSplit = -0.9f;
-		float yWordLeftPadding = 0.9f;
+		float xIntervalRight = -0.9f;
+		float tileSize = 0.9f;
 
 		int count = aWords.Count;
 		// Two columns, with at least 4 rows on the left: 7 words give 4 rows, so words 0-3 go left
@@ -250,21 +250,21 @@ public class Board : MonoBehaviour {
 		}
 
 		// Centers short lists vertically: 2 words give (4*-0.9 - 2*-0.9)*0.5 = -0.9.
-		float yLeftAdjust = (minCount * yInterval - Mathf.Min(count, listCount) * yInterval * scale) * 0.5f;
+		float yCenterAdjust = (minCount * yInterval - Mathf.Min(count, listCount) * yInterval * scale) * 0.5f;
 
 		int wordIndex = 0;
 		foreach (SingleWord word in aWords) {
 			// The left column is anchored at xMin and the right at xMax; the row is wordIndex %
 			// listCount.
-			Vector3 pos = new Vector3(transform.position.x + ((wordIndex < listCount) ? xMin + (yWordLeftPadding * 0.5f * scale) : xMax - (yWordLeftPadding * 0.5f * scale)),
-				transform.position.y + yStart - (yWordLeftPadding * 0.5f * scaleH) + (wordIndex % listCount) * (yInterval) * scaleH + yLeftAdjust,
+			Vector3 pos = new Vector3(transform.position.x + ((wordIndex < listCount) ? xMin + (tileSize * 0.5f * scale) : xMax - (tileSize * 0.5f * scale)),
+				transform.position.y + yStart - (tileSize * 0.5f * scaleH) + (wordIndex % listCount) * (yInterval) * scaleH + yCenterAdjust,
 				transform.position.z);
 			BoardWord newWord = Instantiate(wordPrefab, pos, transform.rotation, transform) as BoardWord;
 			newWord.SetWord(word,
 							aIsLevelComplete,
 							false,
 							(wordIndex >= listCount) ? true : false,
-							((wordIndex < listCount) ? xInterval : xSplit),
+							((wordIndex < listCount) ? xInterval : xIntervalRight),
 							scale,
 							scaleH);
 			wordIndex++;
@@ -275,7 +275,7 @@ public class Board : MonoBehaviour {
 		float xPos = 0f;
 		float yPos = -0.2f;
 		float wordAreaWidthMax = 5.00f;
-		float yWordLeftPadding = 0.90f;
+		float tileSize = 0.90f;
 
 		int wordMaxCount = 0;
 		for (int i = 0; i < aWord.words.Length; ++i) {
@@ -294,7 +294,7 @@ public class Board : MonoBehaviour {
 
 		// Shifts left by half the span between the first and last letter centers: 5 letters at
 		// scale 1 shift by 1.8.
-		Vector3 pos = new Vector3(transform.position.x + xPos - ((wordMaxCount * yWordLeftPadding * scale - yWordLeftPadding * scale) * 0.5f),
+		Vector3 pos = new Vector3(transform.position.x + xPos - ((wordMaxCount * tileSize * scale - tileSize * scale) * 0.5f),
 			transform.position.y + yPos,
 			transform.position.z);
 		BoardWord newWord = Instantiate(wordPrefab, pos, transform.rotation, transform) as BoardWord;
@@ -302,7 +302,7 @@ public class Board : MonoBehaviour {
 						aIsLevelComplete,
 						true,
 						false,
-						yWordLeftPadding,
+						tileSize,
 						scale,
 						scaleH);
 	}
@@ -386,11 +386,11 @@ public class Board : MonoBehaviour {
 			
 			// Starts at a random word and wraps around, so each word is tried once. False means no
 			// word accepted a hint, including when the board is empty.
-			int j = Random.Range(0, boardWords.Length);
-			for (int wordIndex = 0; wordIndex < boardWords.Length; ++wordIndex) {
-				int k = (j + wordIndex) % boardWords.Length;
-				if (boardWords[k].Hint()) {
-					boardWords[k].CheckComplete();
+			int start = Random.Range(0, boardWords.Length);
+			for (int offset = 0; offset < boardWords.Length; ++offset) {
+				int index = (start + offset) % boardWords.Length;
+				if (boardWords[index].Hint()) {
+					boardWords[index].CheckComplete();
 					return true;
 				}
 			}
@@ -404,6 +404,6 @@ public class Board : MonoBehaviour {
 	}
 
 	public void PulseTimer() {
-		timer.Pusle();
+		timer.Pulse();
 	}
 }

@@ -26,17 +26,17 @@ public class BoardWord : MonoBehaviour
         this.isBonus = false;
 
         // Picks the first longest entry of words; ties keep the lower index.
-        int length = 0;
+        int maxLength = 0;
         for (int i = 0; i < aWord.words.Length; i++) 
         {
-            if (aWord.words[i].Length > length) 
+            if (aWord.words[i].Length > maxLength) 
             {
-                length = aWord.words[i].Length;
+                maxLength = aWord.words[i].Length;
                 this.wordIndex = i;
             }
         }
 
-        int b = 0;
+        int bonusMarkCount = 0;
 
         for (int i = 0; i < aWord.words[this.wordIndex].Length; ++i)
         {
@@ -58,10 +58,10 @@ public class BoardWord : MonoBehaviour
             {
                 if (Equals(aWord.bonus.Substring(i, 1), "X") || Equals(aWord.bonus.Substring(i, 1), "Y")) 
                 {
-                    // b counts bonus marks seen so far; the first bonusConsumedCount of them were
-                    // already paid and stay Normal, e.g. marks at 1 and 3 with a count of 1 leave
-                    // only index 3 bonused.
-                    if (b >= aWord.bonusConsumedCount) 
+                    // bonusMarkCount counts bonus marks seen so far; the first bonusConsumedCount of
+                    // them were already paid and stay Normal, e.g. marks at 1 and 3 with a count of 1
+                    // leave only index 3 bonused.
+                    if (bonusMarkCount >= aWord.bonusConsumedCount) 
                     {
                         this.isBonus = true;
 
@@ -69,7 +69,7 @@ public class BoardWord : MonoBehaviour
                         else if (Equals(aWord.bonus.Substring(i, 1), "X")) tile.Type = BoardTile.BoardTileType.Gold;
                     }
 
-                    b++;
+                    bonusMarkCount++;
                 }
             }
 

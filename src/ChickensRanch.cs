@@ -25,15 +25,15 @@ public class ChickensRanch : MonoBehaviour
             Animator anim = chickenWorm.GetComponent<Animator>();
             if (anim != null)
             {
-                // The upper bound is exclusive, so ran is always 0 or 1 and each trigger is
-                // equally likely.
-                int ran = Random.Range(0, 2);
+                // The upper bound is exclusive, so animationIndex is always 0 or 1 and each trigger
+                // is equally likely.
+                int animationIndex = Random.Range(0, 2);
 
-                if (ran == 0)
+                if (animationIndex == 0)
                 {
                     anim.SetTrigger("Eat");
                 }
-                else if (ran == 1)
+                else if (animationIndex == 1)
                 {
                     anim.SetTrigger("Worm");
                 }

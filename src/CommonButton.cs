@@ -37,11 +37,11 @@ public class CommonButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         }
 
         // This stops and clears particles left over from an earlier Pop.
-        ParticleSystem[] pses = this.gameObject.GetComponentsInChildren<ParticleSystem>();
-        foreach (var pa in pses)
+        ParticleSystem[] particles = this.gameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (var particle in particles)
         {
-            pa.Stop();
-            pa.Clear();
+            particle.Stop();
+            particle.Clear();
         }
     }
 
@@ -65,10 +65,10 @@ public class CommonButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         Animator ani = this.gameObject.GetComponent<Animator>();
         ani.SetTrigger("Pop");
 
-        ParticleSystem[] pses = this.gameObject.GetComponentsInChildren<ParticleSystem>();
-        foreach (var pa in pses)
+        ParticleSystem[] particles = this.gameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (var particle in particles)
         {
-            pa.Play();
+            particle.Play();
         }
     }
 

@@ -54,18 +54,18 @@ public class CommonPanZoom : MonoBehaviour
 		SetTarget(new Vector2(0.5f,0f));
 	}
 
-	public void SetInitPosition(float scale, Vector2 cameraPoint)
+	public void SetInitPosition(float scale, Vector2 normalizedPosition)
 	{
 		// Applied at once with only the lower bound; pinch also caps scale at 1.
 		scale = Mathf.Max(scale, minScale);
 		rectTransform.localScale = new Vector2(scale, scale);
-		SetTarget(cameraPoint);
+		SetTarget(normalizedPosition);
 	}
 
-	public void SetPanAndZoomPosition(float scale, Vector2 cameraPoint, float time)
+	public void SetPanAndZoomPosition(float scale, Vector2 normalizedPosition, float time)
 	{
 		scale = Mathf.Max(scale, minScale);
-		ZoomAndPan(rectTransform.localScale, new Vector2(scale, scale), GetTarget(), cameraPoint, zoomInOutCurve, time);
+		ZoomAndPan(rectTransform.localScale, new Vector2(scale, scale), GetTarget(), normalizedPosition, zoomInOutCurve, time);
 	}
 
 	/// <summary>
@@ -75,11 +75,11 @@ public class CommonPanZoom : MonoBehaviour
 	/// </summary>
 	private Rect GetMinRectNormalized(Vector2 scale)
 	{
-		float minSideX1 = (rect.width/rectTransform.localScale.x) * scale.x;
-		float minSideY1 = (rect.height/rectTransform.localScale.y) * scale.y;
-		float minSideX2 = parentRect.width / minSideX1;
-		float minSideY2 = parentRect.height / minSideY1;
-		return new Rect(minSideX2 / 2f, minSideY2 / 2f, 1 - minSideX2, 1 - minSideY2);
+		float scaledWidth = (rect.width/rectTransform.localScale.x) * scale.x;
+		float scaledHeight = (rect.height/rectTransform.localScale.y) * scale.y;
+		float visibleFractionX = parentRect.width / scaledWidth;
+		float visibleFractionY = parentRect.height / scaledHeight;
+		return new Rect(visibleFractionX / 2f, visibleFractionY / 2f, 1 - visibleFractionX, 1 - visibleFractionY);
 	}
 
 	private void Zoom(Vector2 startScale, Vector2 endScale, AnimationCurve ac, float time) 
@@ -99,13 +99,13 @@ public class CommonPanZoom : MonoBehaviour
 
 	IEnumerator ZoomAndPanCoroutine(Vector2 startScale, Vector2 endScale, Vector2 startNormalizedPosition, Vector2 endNormalizedPosition, AnimationCurve ac, float time)
 	{
-		// This local rect shadows the field. Clamping uses the size at the end scale, so the final
-		// target stays inside the covered range.
-		Rect rect = GetMinRectNormalized(endScale);
-		endNormalizedPosition.x = Mathf.Max(endNormalizedPosition.x, rect.xMin);
-		endNormalizedPosition.x = Mathf.Min(endNormalizedPosition.x, rect.xMax);
-		endNormalizedPosition.y = Mathf.Max(endNormalizedPosition.y, rect.yMin);
-		endNormalizedPosition.y = Mathf.Min(endNormalizedPosition.y, rect.yMax);
+		// Clamping uses the size at the end scale, so the final target stays inside the covered
+		// range.
+		Rect targetRange = GetMinRectNormalized(endScale);
+		endNormalizedPosition.x = Mathf.Max(endNormalizedPosition.x, targetRange.xMin);
+		endNormalizedPosition.x = Mathf.Min(endNormalizedPosition.x, targetRange.xMax);
+		endNormalizedPosition.y = Mathf.Max(endNormalizedPosition.y, targetRange.yMin);
+		endNormalizedPosition.y = Mathf.Min(endNormalizedPosition.y, targetRange.yMax);
 
 		float timer = 0f;
 		while (timer <= time) 
@@ -135,11 +135,11 @@ public class CommonPanZoom : MonoBehaviour
 
 	IEnumerator PanCoroutine(Vector2 startNormalizedPosition, Vector2 endNormalizedPosition, AnimationCurve ac, float time) 
 	{
-		Rect rect = GetMinRectNormalized(rectTransform.localScale);
-		endNormalizedPosition.x = Mathf.Max(endNormalizedPosition.x, rect.xMin);
-		endNormalizedPosition.x = Mathf.Min(endNormalizedPosition.x, rect.xMax);
-		endNormalizedPosition.y = Mathf.Max(endNormalizedPosition.y, rect.yMin);
-		endNormalizedPosition.y = Mathf.Min(endNormalizedPosition.y, rect.yMax);
+		Rect targetRange = GetMinRectNormalized(rectTransform.localScale);
+		endNormalizedPosition.x = Mathf.Max(endNormalizedPosition.x, targetRange.xMin);
+		endNormalizedPosition.x = Mathf.Min(endNormalizedPosition.x, targetRange.xMax);
+		endNormalizedPosition.y = Mathf.Max(endNormalizedPosition.y, targetRange.yMin);
+		endNormalizedPosition.y = Mathf.Min(endNormalizedPosition.y, targetRange.yMax);
 		float timer = 0f;
 		while (timer <= time) 
 		{
@@ -179,8 +179,8 @@ public class CommonPanZoom : MonoBehaviour
 	/// </summary>
 	private Vector2 GetTouchTarget(Touch touch)
 	{
-		Vector3 mainCameraPosition = Camera.main.ScreenToWorldPoint(touch.position);
-		Vector2 targetPosition = new Vector2(mainCameraPosition.x, mainCameraPosition.y) - rect.position;
+		Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint(touch.position);
+		Vector2 targetPosition = new Vector2(touchWorldPosition.x, touchWorldPosition.y) - rect.position;
 		targetPosition.x /= (float)rect.width;
 		targetPosition.y /= (float)rect.height;
 		return targetPosition;
@@ -420,9 +420,9 @@ public class CommonPanZoom : MonoBehaviour
 		
 			// Takes the screen delta since the last call and turns it into a world delta by
 			// subtracting the world point of the screen origin.
-			Vector3 mainCameraPosition = Camera.main.ScreenToWorldPoint(touch.position - oldPosition[0]);
-			Vector3 zeroCameraPosition = Camera.main.ScreenToWorldPoint(Vector2.zero);
-			transform.position += (mainCameraPosition - zeroCameraPosition);
+			Vector3 deltaWorldPosition = Camera.main.ScreenToWorldPoint(touch.position - oldPosition[0]);
+			Vector3 originWorldPosition = Camera.main.ScreenToWorldPoint(Vector2.zero);
+			transform.position += (deltaWorldPosition - originWorldPosition);
 		}
 
 		checkForMultiTouch(touches);
@@ -456,23 +456,23 @@ public class CommonPanZoom : MonoBehaviour
 
 			// Ratio of finger spans: 200 px now against 100 px before gives 2. A zero previous
 			// span yields infinity, which is clamped to 1, or NaN, where no branch is taken.
-			float touchDelta = curDist.magnitude / prevDist.magnitude;
+			float spanRatio = curDist.magnitude / prevDist.magnitude;
 
-			if (touchDelta > 0)
+			if (spanRatio > 0)
 			{
 				// The target is read before scaling and restored after it, so the viewed point
 				// holds while scale is clamped to [minScale, 1].
 				Vector2 point = GetTarget();
-				rectTransform.localScale *= touchDelta;
+				rectTransform.localScale *= spanRatio;
 				float scaleX = Mathf.Min(1f, Mathf.Max(minScale, rectTransform.localScale.x));
 				float scaleY = Mathf.Min(1f, Mathf.Max(minScale, rectTransform.localScale.y));
 				rectTransform.localScale = new Vector2(scaleX, scaleY);
 				SetTarget(point);
 			}
-			else if (touchDelta < 0)
+			else if (spanRatio < 0)
 			{
 				Vector2 point = GetTarget();
-				rectTransform.localScale /= touchDelta;
+				rectTransform.localScale /= spanRatio;
 				float scaleX = Mathf.Min(1f, Mathf.Max(minScale, rectTransform.localScale.x));
 				float scaleY = Mathf.Min(1f, Mathf.Max(minScale, rectTransform.localScale.y));
 				rectTransform.localScale = new Vector2(scaleX, scaleY);

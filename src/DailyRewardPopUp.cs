@@ -83,13 +83,13 @@ public class DailyRewardPopUp : CommonPopUp<DailyRewardPopUp> {
 
             // One random prize per tier is shown on the doors before the shuffle; assumes at least
             // three tiers with prizes.
-            int current1 = UnityEngine.Random.Range(0, ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[0].prizes.Count);
-            int current2 = UnityEngine.Random.Range(0, ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[1].prizes.Count);
-            int current3 = UnityEngine.Random.Range(0, ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[2].prizes.Count);
+            int prizeIndex0 = UnityEngine.Random.Range(0, ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[0].prizes.Count);
+            int prizeIndex1 = UnityEngine.Random.Range(0, ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[1].prizes.Count);
+            int prizeIndex2 = UnityEngine.Random.Range(0, ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[2].prizes.Count);
 
-            valueA.text = "" + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[0].prizes[current1].coins;
-            valueB.text = "" + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[1].prizes[current2].coins;
-            valueC.text = "" + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[2].prizes[current3].coins;
+            valueA.text = "" + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[0].prizes[prizeIndex0].coins;
+            valueB.text = "" + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[1].prizes[prizeIndex1].coins;
+            valueC.text = "" + ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[2].prizes[prizeIndex2].coins;
 
             // Weighted tier pick. With chances 60, 30, 10 the sum is 100; a roll of 75 skips tier
             // 0 (75 becomes 15) and lands in tier 1.
@@ -108,8 +108,8 @@ public class DailyRewardPopUp : CommonPopUp<DailyRewardPopUp> {
             }
             // Reuses that tier's displayed prize so the revealed value matches what was shown
             // before the shuffle.
-            int current4 = currentTier == 0 ? current1 : currentTier == 1 ? current2 : current3;
-            currentCoins = ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[currentTier].prizes[current4].coins;
+            int chosenPrizeIndex = currentTier == 0 ? prizeIndex0 : currentTier == 1 ? prizeIndex1 : prizeIndex2;
+            currentCoins = ELSingleton<ApplicationLiveXmlSettings>.Instance.dailyRewardSettings.tiers[currentTier].prizes[chosenPrizeIndex].coins;
 
             // Stamped and saved on show, not on claim, so closing without choosing still uses up
             // the day.

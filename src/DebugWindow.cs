@@ -44,8 +44,8 @@ public class DebugWindow : ELWindow<DebugWindow>
  
         // Only the newest maxLines entries are considered, expired ones included. A maxLines of 0
         // shows nothing.
-        int corteDesde = Math.Max(0, logList.Count - maxLines);
-        for (int i = corteDesde; i < logList.Count; i++)
+        int firstIndex = Math.Max(0, logList.Count - maxLines);
+        for (int i = firstIndex; i < logList.Count; i++)
         {
             LogMessage msg = logList[i];
 

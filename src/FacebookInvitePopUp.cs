@@ -46,24 +46,24 @@ public class FacebookInvitePopUp : CommonPopUp<FacebookInvitePopUp> {
         // Each non-null config URL triggers its own dialog; with both set, one tap can open an
         // invite and a share, and each success counts.
         if(ELSingleton<ApplicationLiveXmlSettings>.Instance.facebookInviteConfig.invite_url != null) {
-            Uri url1 = new Uri("https://fb.me/APP_LINK_ID");
-            Uri picture1 = new Uri("http://www.gamestudio.example/games/wordranch/facebook/WordRanch_FB_InviteImage.jpg");
+            Uri inviteUrl = new Uri("https://fb.me/APP_LINK_ID");
+            Uri inviteImage = new Uri("http://www.gamestudio.example/games/wordranch/facebook/WordRanch_FB_InviteImage.jpg");
             FB.Mobile.AppInvite(
-                url1,
-                picture1,
+                inviteUrl,
+                inviteImage,
                 AppInviteCallback
             );
         }
         // Native mode uses the installed Facebook app's share sheet.
         if(ELSingleton<ApplicationLiveXmlSettings>.Instance.facebookInviteConfig.share_url != null) {
             FB.Mobile.ShareDialogMode = ShareDialogMode.NATIVE;
-            Uri url2 = new Uri("https://fb.me/APP_LINK_ID");
-            Uri picture2 = new Uri("http://www.gamestudio.example/games/wordranch/facebook/WordRanch_FB_InviteImage.jpg");
+            Uri shareUrl = new Uri("https://fb.me/APP_LINK_ID");
+            Uri shareImage = new Uri("http://www.gamestudio.example/games/wordranch/facebook/WordRanch_FB_InviteImage.jpg");
             FB.ShareLink(
-                url2,
+                shareUrl,
                 "Word Ranch",
                 "Best game on the world...",
-                picture2,
+                shareImage,
                 ShareCallback
             );
         }

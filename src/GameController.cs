@@ -869,10 +869,10 @@ public class GameController : ELWindow<GameController>
         buttonScoreCoins = GetCoins();
         isButtonScoreTextCheck = false;
         // Removes hint coins left from a previous level that were parented to the score button.
-        HintCoin[] clone = buttonScore.gameObject.GetComponentsInChildren<HintCoin>();
-        for (int i = 0; i < clone.Length; i++)
+        HintCoin[] hintCoins = buttonScore.gameObject.GetComponentsInChildren<HintCoin>();
+        for (int i = 0; i < hintCoins.Length; i++)
         {
-            Destroy(clone[i].gameObject);
+            Destroy(hintCoins[i].gameObject);
         }
     }
 
@@ -1279,10 +1279,10 @@ public class GameController : ELWindow<GameController>
 
     private void ResetCoins()
     {
-        Coin[] clone = coins.gameObject.GetComponentsInChildren<Coin>();
-        for (int i = 0; i < clone.Length; i++)
+        Coin[] spawnedCoins = coins.gameObject.GetComponentsInChildren<Coin>();
+        for (int i = 0; i < spawnedCoins.Length; i++)
         {
-            Destroy(clone[i].gameObject);
+            Destroy(spawnedCoins[i].gameObject);
         }
     }
 
@@ -1297,10 +1297,10 @@ public class GameController : ELWindow<GameController>
 
     private void ResetWishingWellWords()
     {
-        WishingWellWord[] clone = wishingWellWords.gameObject.GetComponentsInChildren<WishingWellWord>();
-        for (int i = 0; i < clone.Length; i++)
+        WishingWellWord[] spawnedWords = wishingWellWords.gameObject.GetComponentsInChildren<WishingWellWord>();
+        for (int i = 0; i < spawnedWords.Length; i++)
         {
-            Destroy(clone[i].gameObject);
+            Destroy(spawnedWords[i].gameObject);
         }
     }
 

@@ -153,7 +153,7 @@ public class Level
 						log += "\n";
 				}
 				
-				string lastWordStart = string.Empty;
+				string previousWord = string.Empty;
 				foreach (SingleWord word in words) {
 						string maxWord = string.Empty;
 						foreach (string w in word.words) {
@@ -164,16 +164,16 @@ public class Level
 						// Compares the longest variant of this word with the first variant of the
 						// previous one, so the first variant is assumed to carry the word's
 						// length.
-						if (maxWord.Length < lastWordStart.Length && logType == 1) {
+						if (maxWord.Length < previousWord.Length && logType == 1) {
 								log += "LEVEL WARNING: Words NOT appear in order by size in " + world + "/" + levelPack + "/" + name;
 								log += "\n";
 				}
 						// Indexing [0] requires every word to have at least one variant; Split on
 						// an empty name still yields one empty string.
-						lastWordStart = word.words [0];
+						previousWord = word.words [0];
 			  }
 			
-				lastWordStart = string.Empty;
+				previousWord = string.Empty;
 				foreach (SingleWord word in words) {
 						string maxWord = string.Empty;
 						foreach (string w in word.words) {
@@ -183,11 +183,11 @@ public class Level
 						}
 		      	// Equal-length neighbours must ascend by ordinal-culture comparison, e.g. "CAT"
 		      	// after "DOG" is reported.
-		      	if (maxWord.Length == lastWordStart.Length && string.Compare (maxWord, lastWordStart) < 0 && logType == 2) {
+		      	if (maxWord.Length == previousWord.Length && string.Compare (maxWord, previousWord) < 0 && logType == 2) {
 								log += "LEVEL WARNING: Words are NOT in alphabetical order in " + world + "/" + levelPack + "/" + name;
 								log += "\n";
 				}
-						lastWordStart = word.words [0];
+						previousWord = word.words [0];
 				}
 
 				foreach (SingleWord word in words) {
@@ -241,27 +241,27 @@ public class Level
 
 				if (type == LevelType.Normal) {
 						// Assumes normal levels always have letters; a null pot would throw here.
-						string slettersCopy = letters;
-						int[] usageLetters = new int[slettersCopy.Length];
+						string potLetters = letters;
+						int[] usageLetters = new int[potLetters.Length];
 						
 						foreach (SingleWord word in words) {
 								foreach (string w in word.words) {
 										// Marks used pot positions with '+' per variant so
 										// repeated letters consume separate positions, e.g. pot
 										// "AAB" and word "AA" mark positions 0 and 1 only.
-										string sletters2 = slettersCopy;
+										string markedPot = potLetters;
 										
 										for (int j = 0; j < w.Length; j++) {
-												int index = sletters2.IndexOf (w [j]);
+												int index = markedPot.IndexOf (w [j]);
 												if (index >= 0) {
-													  StringBuilder builder = new StringBuilder (sletters2);
+													  StringBuilder builder = new StringBuilder (markedPot);
 													  builder [index] = '+';
-													  sletters2 = builder.ToString ();
+													  markedPot = builder.ToString ();
 												}
 										}
 										
-										for (int j = 0; j < sletters2.Length; j++) {
-												if (sletters2 [j] == '+') {
+										for (int j = 0; j < markedPot.Length; j++) {
+												if (markedPot [j] == '+') {
 														usageLetters [j]++;
 												}
 										}
@@ -271,7 +271,7 @@ public class Level
 						// A pot letter that no variant of any word consumes is reported as unused.
 						for (int i = 0; i < usageLetters.Length; i++) {
 								if (usageLetters [i] == 0 && logType == 6) {
-										log += "LEVEL WARNING: Letter '" + slettersCopy [i] + "' that appear in the pot '" + slettersCopy + "' are NOT in the puzzle words in " + world + "/" + levelPack + "/" + name;
+										log += "LEVEL WARNING: Letter '" + potLetters [i] + "' that appear in the pot '" + potLetters + "' are NOT in the puzzle words in " + world + "/" + levelPack + "/" + name;
 										log += "\n";
 								}
 					}
@@ -279,23 +279,23 @@ public class Level
 
 				if (type == LevelType.Special) {
 						foreach (SingleWord word in words) {
-								string slettersCopy = word.letters;
-								int[] usageLetters = new int[slettersCopy.Length];
+								string potLetters = word.letters;
+								int[] usageLetters = new int[potLetters.Length];
 
 								foreach (string w in word.words) {
-										string sletters2 = slettersCopy;
+										string markedPot = potLetters;
 										
 										for (int j = 0; j < w.Length; j++) {
-												int index = sletters2.IndexOf (w [j]);
+												int index = markedPot.IndexOf (w [j]);
 												if (index >= 0) {
-													  StringBuilder builder = new StringBuilder (sletters2);
+													  StringBuilder builder = new StringBuilder (markedPot);
 													  builder [index] = '+';
-													  sletters2 = builder.ToString ();
+													  markedPot = builder.ToString ();
 												}
 										}
 										
-										for (int j = 0; j < sletters2.Length; j++) {
-												if (sletters2 [j] == '+') {
+										for (int j = 0; j < markedPot.Length; j++) {
+												if (markedPot [j] == '+') {
 														usageLetters [j]++;
 											  }
 										}
@@ -303,7 +303,7 @@ public class Level
 
 								for (int i = 0; i < usageLetters.Length; i++) {
 										if (usageLetters [i] == 0 && logType == 6) {
-												log += "LEVEL WARNING: Letter '" + slettersCopy [i] + "' that appear in the pot '" + slettersCopy + "' are NOT in the puzzle words in " + world + "/" + levelPack + "/" + name;
+												log += "LEVEL WARNING: Letter '" + potLetters [i] + "' that appear in the pot '" + potLetters + "' are NOT in the puzzle words in " + world + "/" + levelPack + "/" + name;
 												log += "\n";
 										}
 								}
@@ -704,10 +704,10 @@ public class LevelSet
     /// </summary>
     public int GetVisibleWorldsCount ()
     {
-        int index = 0;
+        int count = 0;
         for (int i = 0; i < worlds.Count; i++) {
-            if (ApplicationLiveXmlSettings.Instance.levelConfigs [i].visible) index++;
+            if (ApplicationLiveXmlSettings.Instance.levelConfigs [i].visible) count++;
         }
-        return index; 
+        return count; 
     }
 }

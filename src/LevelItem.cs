@@ -23,11 +23,11 @@ public class LevelItem : MonoBehaviour
         int pack = mainSet.worlds[world].currentLevelPack;
         Level level = mainSet.worlds[world].levelPacks[pack].levels[levelIndex];
 
-        Text text = transform.Find("LevelName").GetComponent<Text>();
-        text.text = level.name;
+        Text nameText = transform.Find("LevelName").GetComponent<Text>();
+        nameText.text = level.name;
 
-        Text texts = transform.Find("LevelState").GetComponent<Text>();
-        texts.text = ELSingleton<LanguageSettings>.Instance.getString(level.completed ? LanguageSettings.CONST_TEXT_MENU_COMPLEATE : LanguageSettings.CONST_TEXT_MENU_NOT_SOLVED);
+        Text stateText = transform.Find("LevelState").GetComponent<Text>();
+        stateText.text = ELSingleton<LanguageSettings>.Instance.getString(level.completed ? LanguageSettings.CONST_TEXT_MENU_COMPLEATE : LanguageSettings.CONST_TEXT_MENU_NOT_SOLVED);
 
         checkbox.gameObject.SetActive(level.completed);
         GameObject lockObject = transform.Find("Lock").gameObject;

@@ -83,7 +83,7 @@ public class LevelWindow : ELWindow<LevelWindow>
         int pack = mainSet.worlds[world].currentLevelPack;
         int levelCount = mainSet.worlds[world].levelPacks[pack].levels.Count;
 
-        GameObject emptyObject = transform.Find("Center/WindowInside/Viewport/Content").gameObject;
+        GameObject content = transform.Find("Center/WindowInside/Viewport/Content").gameObject;
         ScrollRect scrollRect = transform.Find("Center/WindowInside").GetComponent<ScrollRect>();
         if (scrollRect)
         {
@@ -91,10 +91,10 @@ public class LevelWindow : ELWindow<LevelWindow>
             scrollRect.verticalNormalizedPosition = 1;
         }
 
-        if (emptyObject)
+        if (content)
         {
             //old levels destroy
-            foreach (Transform child in emptyObject.transform)
+            foreach (Transform child in content.transform)
             {
                 // Destroy only takes effect at the end of the frame. Deactivating first keeps the
                 // old items out of the GetComponentsInChildren calls in ShowWindow.
@@ -103,35 +103,35 @@ public class LevelWindow : ELWindow<LevelWindow>
             }
 
             //Adaptive resize
-            float newValue = levelCount * LevelItem.LEVEL_ITEM_HEIGHT + 10;
+            float contentHeight = levelCount * LevelItem.LEVEL_ITEM_HEIGHT + 10;
             // Content height fits all rows plus a 10 unit top margin, so 5 levels take 5 *
             // LEVEL_ITEM_HEIGHT + 10.
-            RectTransform rectTransformList = emptyObject.GetComponent<RectTransform>();
-            rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, newValue);
+            RectTransform rectTransformList = content.GetComponent<RectTransform>();
+            rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, contentHeight);
 
             // This is the ScrollRect's own RectTransform. Its width centres the items
             // horizontally.
-            RectTransform rectTransformWindow = emptyObject.transform.parent.transform.parent.GetComponent<RectTransform>();
+            RectTransform rectTransformWindow = content.transform.parent.transform.parent.GetComponent<RectTransform>();
 
             bool firstPulse = false;
             //new levels
             for (int i = 0; i < levelCount; i++)
             {
                 bool levelUnlocked = mainSet.worlds[world].levelPacks[pack].isLevelUnlocked(i);
-                LevelItem mp = Instantiate(levelListPrefab, emptyObject.transform);
-                mp.levelIndex = i;
-                mp.locked = !levelUnlocked;
+                LevelItem levelItem = Instantiate(levelListPrefab, content.transform);
+                levelItem.levelIndex = i;
+                levelItem.locked = !levelUnlocked;
                 // Only the first uncompleted level pulses. Once one has pulsed, firstPulse stays
                 // true for the rest of the loop.
-                mp.pulse = !firstPulse && !mainSet.worlds[world].levelPacks[pack].levels[i].completed;
-                firstPulse |= mp.pulse;
+                levelItem.pulse = !firstPulse && !mainSet.worlds[world].levelPacks[pack].levels[i].completed;
+                firstPulse |= levelItem.pulse;
                 // Row i is centred half a row below its top edge, offset by the same 10 unit
                 // margin added to the content height.
-                mp.transform.localPosition = new Vector2(rectTransformWindow.sizeDelta.x / 2, -i * LevelItem.LEVEL_ITEM_HEIGHT - (LevelItem.LEVEL_ITEM_HEIGHT / 2) - 10);
+                levelItem.transform.localPosition = new Vector2(rectTransformWindow.sizeDelta.x / 2, -i * LevelItem.LEVEL_ITEM_HEIGHT - (LevelItem.LEVEL_ITEM_HEIGHT / 2) - 10);
                 // Locked levels still get a click handler when the deployment does not track level
                 // progress.
                 if (levelUnlocked || !ELSingleton<ApplicationSettings>.Instance.deploymentSettings.trackLevelProgress)
-                    mp.GetComponent<CommonButton>().OnClick.AddListener(() => { PlayButton(mp.levelIndex); });
+                    levelItem.GetComponent<CommonButton>().OnClick.AddListener(() => { PlayButton(levelItem.levelIndex); });
             }
         }
 

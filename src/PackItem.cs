@@ -28,15 +28,15 @@ public class PackItem : MonoBehaviour
     {
         LevelSet mainSet = ELSingleton<ApplicationLevelsSettings>.Instance.levelSet;
         int world = mainSet.currentWorld;
-        bool packComleted = mainSet.worlds[world].levelPacks[packIndex].completed;
+        bool packCompleted = mainSet.worlds[world].levelPacks[packIndex].completed;
 
-        Text text = transform.Find("LevelName").GetComponent<Text>();
-        text.text = mainSet.worlds[world].levelPacks[packIndex].name;
+        Text nameText = transform.Find("LevelName").GetComponent<Text>();
+        nameText.text = mainSet.worlds[world].levelPacks[packIndex].name;
 
-        Text texts = transform.Find("LevelState").GetComponent<Text>();
-        texts.text = mainSet.worlds[world].levelPacks[packIndex].GetWordsLen() + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_LETTERS_MAX);
+        Text stateText = transform.Find("LevelState").GetComponent<Text>();
+        stateText.text = mainSet.worlds[world].levelPacks[packIndex].GetWordsLen() + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_LETTERS_MAX);
 
-        checkbox.gameObject.SetActive(packComleted);
+        checkbox.gameObject.SetActive(packCompleted);
         GameObject lockObject = transform.Find("Lock").gameObject;
         lockObject.SetActive(locked);
 

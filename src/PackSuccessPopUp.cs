@@ -28,14 +28,14 @@ public class PackSuccessPopUp : CommonPopUp<PackSuccessPopUp>
 
         // Picks a random title; if it matches the one already shown, steps to the next so two
         // packs in a row never share a title, unless titles has one entry.
-        int n = Random.Range(0, titles.Length);
+        int titleIndex = Random.Range(0, titles.Length);
 
-        if (title.gameObject.GetComponent<Image>().sprite == titles[n])
+        if (title.gameObject.GetComponent<Image>().sprite == titles[titleIndex])
         {
-            n = (n + 1) % titles.Length;
+            titleIndex = (titleIndex + 1) % titles.Length;
         }
 
-        title.gameObject.GetComponent<Image>().sprite = titles[n];
+        title.gameObject.GetComponent<Image>().sprite = titles[titleIndex];
         ELSingleton<AudioManager>.Instance.PlaySfx(showSound);
     }
 

@@ -78,17 +78,17 @@ public class PackWindow : ELWindow<PackWindow>
         // The bar shows progress across the whole level set, not only this world.
         progress.SetValue(null, string.Format("{0}/{1}", completeLevels, worldLevels), 1.0f*completeLevels/worldLevels);
 
-        GameObject emptyObject = transform.Find("Center/WindowInside/Viewport/Content").gameObject;
+        GameObject content = transform.Find("Center/WindowInside/Viewport/Content").gameObject;
         ScrollRect scrollRect = transform.Find("Center/WindowInside").GetComponent<ScrollRect>();
         if (scrollRect)
         {
             scrollRect.verticalNormalizedPosition = 1;
         }
 
-        if (emptyObject)
+        if (content)
         {
             //old packs destroy
-            foreach (Transform child in emptyObject.transform)
+            foreach (Transform child in content.transform)
             {
                 // Deactivate before the deferred Destroy so ShowWindow does not pick up the old
                 // rows.
@@ -97,42 +97,42 @@ public class PackWindow : ELWindow<PackWindow>
             }
 
             //Adaptive resize
-            float newValue = packCount * PackItem.PACK_ITEM_HEIGHT + 10;
-            RectTransform rectTransformList = emptyObject.GetComponent<RectTransform>();
-            rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, newValue);
+            float contentHeight = packCount * PackItem.PACK_ITEM_HEIGHT + 10;
+            RectTransform rectTransformList = content.GetComponent<RectTransform>();
+            rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, contentHeight);
 
-            RectTransform rectTransformWindow = emptyObject.transform.parent.transform.parent.GetComponent<RectTransform>();
+            RectTransform rectTransformWindow = content.transform.parent.transform.parent.GetComponent<RectTransform>();
 
             //new packs
             bool pulseSent=false;
             for (int i = 0; i < packCount; i++)
             {
                 bool packOpened = mainSet.worlds[world].isPackUnlocked(i);
-                PackItem mp = Instantiate(levelListPrefab, emptyObject.transform);
-                mp.packIndex = i;
-                mp.locked = !packOpened;
+                PackItem packItem = Instantiate(levelListPrefab, content.transform);
+                packItem.packIndex = i;
+                packItem.locked = !packOpened;
                 // Only the first uncompleted pack gets the pulse.
-                mp.pulse = !pulseSent && !mainSet.worlds[world].levelPacks[i].completed;
-                pulseSent |= mp.pulse;
-                mp.transform.localPosition = new Vector2(rectTransformWindow.sizeDelta.x / 2, -i * PackItem.PACK_ITEM_HEIGHT - (PackItem.PACK_ITEM_HEIGHT / 2) - 10);
+                packItem.pulse = !pulseSent && !mainSet.worlds[world].levelPacks[i].completed;
+                pulseSent |= packItem.pulse;
+                packItem.transform.localPosition = new Vector2(rectTransformWindow.sizeDelta.x / 2, -i * PackItem.PACK_ITEM_HEIGHT - (PackItem.PACK_ITEM_HEIGHT / 2) - 10);
                 // The checkmark animation is requested only for the pack just before the current
                 // one, and only when the caller asks for it.
-                mp.checkAnimation = checkmarkAnimation && (i == (mainSet.worlds[world].currentLevelPack - 1));
+                packItem.checkAnimation = checkmarkAnimation && (i == (mainSet.worlds[world].currentLevelPack - 1));
                 // Locked packs stay clickable when the deployment does not track level progress.
                 if(packOpened || !ELSingleton<ApplicationSettings>.Instance.deploymentSettings.trackLevelProgress)
-                    mp.GetComponent<CommonButton>().OnClick.AddListener(() => { PlayButton(mp.packIndex); });
+                    packItem.GetComponent<CommonButton>().OnClick.AddListener(() => { PlayButton(packItem.packIndex); });
             }
         }
 
         Text world_name = transform.Find("Center/TitleText").GetComponent<Text>();
         world_name.text = mainSet.worlds[world].name;
 
-        CommonCheckbox packCompleted = transform.Find("Center/Completed").GetComponent<CommonCheckbox>();
-        packCompleted.checkMark =  mainSet.worlds[world].completed;
+        CommonCheckbox worldCompleted = transform.Find("Center/Completed").GetComponent<CommonCheckbox>();
+        worldCompleted.checkMark =  mainSet.worlds[world].completed;
 
-        Image packIcon = transform.Find("Center/WorldIcon").GetComponent<Image>();
+        Image worldIcon = transform.Find("Center/WorldIcon").GetComponent<Image>();
         // Icons are reused cyclically when there are more worlds than icons.
-        packIcon.sprite = ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons[world % ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons.Length];
+        worldIcon.sprite = ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons[world % ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons.Length];
 
     }
 

@@ -239,11 +239,11 @@ public class RanchWindow : ELWindow<RanchWindow>
 			
 		// Show button animations
 		Component[] components = gameObject.GetComponentsInChildren<CommonButton> ();
-		float f = 0;
+		float delay = 0;
 		foreach (CommonButton c in components) {
 			if (c.gameObject.activeInHierarchy) {
-				c.Show (f);
-				f += 0.1f;
+				c.Show (delay);
+				delay += 0.1f;
 			}
 		}
 	}
@@ -409,15 +409,15 @@ public class RanchWindow : ELWindow<RanchWindow>
 		// For in-game entries, a negative index counts back from the number of leading visible
 		// worlds. With 4 visible worlds, -1 becomes 3.
 		if (unlockIndex < 0 && state == RanchWindowEnterState.EnterFromIngame) {
-			int worldIndex = 0;
+			int visibleWorldsCount = 0;
 			for (int i = 0; i < ELSingleton<ApplicationLevelsSettings>.Instance.levelSet.worlds.Count; i++) {
 				if (ELSingleton<ApplicationLiveXmlSettings>.Instance.levelConfigs [i].visible) {
-					worldIndex++;
+					visibleWorldsCount++;
 				} else {
 					break;
 				}
 			}
-			unlockIndex += worldIndex;
+			unlockIndex += visibleWorldsCount;
 		}
 
 		this.state = state;
@@ -428,8 +428,8 @@ public class RanchWindow : ELWindow<RanchWindow>
 
 		// Sara is hidden during the menu tutorial and when the first world is unlocked from a
 		// game.
-		bool sara_ = state != RanchWindowEnterState.EnterFromMenuTutorial && (state != RanchWindowEnterState.EnterFromIngame || unlockIndex > 0);
-		sara.SetActive (sara_);
+		bool showSara = state != RanchWindowEnterState.EnterFromMenuTutorial && (state != RanchWindowEnterState.EnterFromIngame || unlockIndex > 0);
+		sara.SetActive (showSara);
 
 		#region Button
 		scoreButtonCoins = ELSingleton<ApplicationSettings>.Instance.GetCoins ();
@@ -461,8 +461,8 @@ public class RanchWindow : ELWindow<RanchWindow>
 		
 		case RanchWindowEnterState.ZoomInToWheelItem:
 			Vector2 wheelItemPos = wheelItems [enterIndex].GetComponent<RectTransform> ().localPosition;
-			Vector2 rectSize1 = panZoomView.GetComponent<RectTransform> ().rect.size;
-			Vector2 wheelItemWorldPos = new Vector2 ((wheelItemPos.x + (rectSize1.x / 2)) / rectSize1.x, (wheelItemPos.y + (rectSize1.y / 2)) / rectSize1.y);
+			Vector2 wheelRectSize = panZoomView.GetComponent<RectTransform> ().rect.size;
+			Vector2 wheelItemWorldPos = new Vector2 ((wheelItemPos.x + (wheelRectSize.x / 2)) / wheelRectSize.x, (wheelItemPos.y + (wheelRectSize.y / 2)) / wheelRectSize.y);
 			panZoomView.SetPanAndZoomPosition (1f, wheelItemWorldPos, 0.75f);
 			Invoke ("UnlockWheelItemInvoke", 0.75f);
 			break;

@@ -37,14 +37,14 @@ public class RanchWorldSuccessPopUp : CommonPopUp<RanchWorldSuccessPopUp>
             icon.gameObject.GetComponent<Image>().sprite = icons[aWorldIndex % icons.Length];
             packText.GetComponent<Text>().text = aPackName + ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_WORLD_RANCH_SUCCESS);
 
-            int n = Random.Range(0, titles.Length);
+            int titleIndex = Random.Range(0, titles.Length);
 
-            if (title.gameObject.GetComponent<Image>().sprite == titles[n])
+            if (title.gameObject.GetComponent<Image>().sprite == titles[titleIndex])
             {
-                n = (n + 1) % titles.Length;
+                titleIndex = (titleIndex + 1) % titles.Length;
             }
 
-            title.gameObject.GetComponent<Image>().sprite = titles[n];
+            title.gameObject.GetComponent<Image>().sprite = titles[titleIndex];
 
             // Remembers the world price so NextButton can award and animate exactly this amount.
             coins = ELSingleton<ApplicationLiveXmlSettings>.Instance.levelConfigs[aWorldIndex].price;

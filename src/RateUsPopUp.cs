@@ -157,15 +157,15 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
             ELSingleton<GameController>.Instance.SuccessLevelNormalNext();
         }
 
-        Dictionary<string, object> paramss = new Dictionary<string, object>();
-        paramss.Add("usage", "yes");
-        paramss.Add("views", views);
-        ELSingleton<AnalyticsManager>.Instance.Event("rateItUsage", paramss);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add("usage", "yes");
+        parameters.Add("views", views);
+        ELSingleton<AnalyticsManager>.Instance.Event("rateItUsage", parameters);
 
-        paramss = new Dictionary<string, object>();
+        parameters = new Dictionary<string, object>();
         // Game origin reports the level name; menu origin reports the session number.
-        paramss.Add("location", (origin == RateUsOrigin.Game) ? levelName : ("main menu " + ELSingleton<ApplicationSettings>.Instance.applicationSettings.session));
-        ELSingleton<AnalyticsManager>.Instance.Event("rateItLocations", paramss);
+        parameters.Add("location", (origin == RateUsOrigin.Game) ? levelName : ("main menu " + ELSingleton<ApplicationSettings>.Instance.applicationSettings.session));
+        ELSingleton<AnalyticsManager>.Instance.Event("rateItLocations", parameters);
     }
 
     public void ExitButton()
@@ -177,10 +177,10 @@ public class RateUsPopUp : CommonPopUp<RateUsPopUp>
             ELSingleton<GameController>.Instance.SuccessLevelNormalNext();
         }
 
-        Dictionary<string, object> paramss = new Dictionary<string, object>();
-        paramss.Add("usage", "no");
-        paramss.Add("views", views);
-        ELSingleton<AnalyticsManager>.Instance.Event("rateItUsage", paramss);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add("usage", "no");
+        parameters.Add("views", views);
+        ELSingleton<AnalyticsManager>.Instance.Event("rateItUsage", parameters);
     }
 
     enum RateUsOrigin

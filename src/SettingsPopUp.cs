@@ -139,12 +139,12 @@ public class SettingsPopUp : CommonPopUp<SettingsPopUp>
         // stored id replaces it.
         string ticketID = "Word Ranch Feedback ";
 
-        byte[] test = new byte[4];
+        byte[] randomBytes = new byte[4];
 
         for (int i = 0; i < 4; i++)
         {
-            test[i] = (byte)(Random.Range(0, 255));
-            ticketID += test[i].ToString("X").PadLeft(2, '0');
+            randomBytes[i] = (byte)(Random.Range(0, 255));
+            ticketID += randomBytes[i].ToString("X").PadLeft(2, '0');
         }
 
         string key = "ID";

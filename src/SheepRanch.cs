@@ -19,15 +19,15 @@ public class SheepRanch : MonoBehaviour
 		if (delay <= 0) {
 			Delay ();
 
-			int j = Random.Range (0, sheep.Length);				
+			int index = Random.Range (0, sheep.Length);				
 			// Empty array slots and sheep without an Animator are skipped.
-			if (sheep [j]) {
-				Animator animator = sheep [j].GetComponent<Animator> ();
+			if (sheep [index]) {
+				Animator animator = sheep [index].GetComponent<Animator> ();
 				if (animator) {
-					int i = Random.Range (0, 2);
-					if (i == 0) {
+					int animationIndex = Random.Range (0, 2);
+					if (animationIndex == 0) {
 						animator.SetTrigger ("Hop");
-					} else if (i == 1) {
+					} else if (animationIndex == 1) {
 						animator.SetTrigger ("EyeBlink");
 					}
 				}

@@ -54,20 +54,20 @@ public class SingleWord
         // Below version 100 nothing is read and the fields keep their current values.
         if (version >= 100)
         {
-            int wLen = br.ReadInt32();
+            int wordCount = br.ReadInt32();
 
-            for (int i = 0; i < wLen; ++i)
+            for (int i = 0; i < wordCount; ++i)
             {
-                string w = br.ReadString();
-                string wu = br.ReadString();
+                string word = br.ReadString();
+                string unlockedLetters = br.ReadString();
 
                 // Saved progress is matched by word text, not position; saved words no longer
                 // present are read and dropped.
-                int index = Array.IndexOf(words, w);
+                int index = Array.IndexOf(words, word);
 
                 if (index >= 0)
                 {
-                    wordsUnlockedLetters[index] = wu;
+                    wordsUnlockedLetters[index] = unlockedLetters;
                 }
 
             }
@@ -83,9 +83,9 @@ public class SingleWord
     {
         if (version >= 100)
         {
-            int wLen = br.ReadInt32();
+            int wordCount = br.ReadInt32();
 
-            for (int i = 0; i < wLen; ++i)
+            for (int i = 0; i < wordCount; ++i)
             {
                 br.ReadString();
                 br.ReadString();

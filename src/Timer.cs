@@ -20,7 +20,7 @@ public class Timer : MonoBehaviour
     /// <summary>
     /// Played once a second in the last five seconds, with the tick.
     /// </summary>
-    public void Pusle()
+    public void Pulse()
     {
         Animator animator = this.gameObject.GetComponent<Animator>();
         animator.SetTrigger("Pulse");

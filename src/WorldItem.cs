@@ -34,8 +34,8 @@ public class WorldItem : CommonButton
             ELSingleton<ApplicationLevelsSettings>.Instance.worldIconsLocked[worldIndex % ELSingleton<ApplicationLevelsSettings>.Instance.worldIconsLocked.Length] :
             ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons[worldIndex % ELSingleton<ApplicationLevelsSettings>.Instance.worldIcons.Length]);
 
-        Text name = gameObject.transform.Find("Name").GetComponent<Text>();
-        name.text = worldIndex<0 ? ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_COMING_SOON) : mainSet.worlds[worldIndex].name;
+        Text nameText = gameObject.transform.Find("Name").GetComponent<Text>();
+        nameText.text = worldIndex<0 ? ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_MENU_COMING_SOON) : mainSet.worlds[worldIndex].name;
 
         // Placeholders never show the completed mark.
         if (worldIndex >= 0 && mainSet.worlds[worldIndex].completed)

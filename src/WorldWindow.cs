@@ -98,17 +98,17 @@ public class WorldWindow : ELWindow<WorldWindow>
         LevelSet mainSet = ELSingleton<ApplicationLevelsSettings>.Instance.levelSet;
         int worldCount = mainSet.worlds.Count;
 
-        GameObject emptyObject = transform.Find("Center/WindowInside/Viewport/Content").gameObject;
+        GameObject content = transform.Find("Center/WindowInside/Viewport/Content").gameObject;
         ScrollRect scrollRect = transform.Find("Center/WindowInside").GetComponent<ScrollRect>();
         if (scrollRect)
         {
             scrollRect.verticalNormalizedPosition = 1;
         }
 
-        if (emptyObject)
+        if (content)
         {
             //old worlds destroy
-            foreach (Transform child in emptyObject.transform)
+            foreach (Transform child in content.transform)
             {
                 child.gameObject.SetActive(false);
                 Destroy(child.gameObject);
@@ -116,11 +116,11 @@ public class WorldWindow : ELWindow<WorldWindow>
 
             //Adaptive resize, by the visible worlds as the grid below places them
             int worldRow = ELSingleton<ApplicationLiveXmlSettings>.Instance.levelConfigs.GetRange(0, worldCount).FindAll(config => config.visible).Count / 3 + 1;
-            float newValue = worldRow * WorldItem.WORLD_ITEM_HEIGHT;
-            RectTransform rectTransformList = emptyObject.GetComponent<RectTransform>();
-            rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, newValue);
+            float contentHeight = worldRow * WorldItem.WORLD_ITEM_HEIGHT;
+            RectTransform rectTransformList = content.GetComponent<RectTransform>();
+            rectTransformList.sizeDelta = new Vector2(rectTransformList.sizeDelta.x, contentHeight);
 
-            RectTransform rectTransformWindow = emptyObject.transform.parent.transform.parent.GetComponent<RectTransform>();
+            RectTransform rectTransformWindow = content.transform.parent.transform.parent.GetComponent<RectTransform>();
 
 
             // Counts only visible worlds, so hidden ones leave no gaps in the grid.
@@ -133,16 +133,16 @@ public class WorldWindow : ELWindow<WorldWindow>
                 if (!ELSingleton<ApplicationLiveXmlSettings>.Instance.levelConfigs[i].visible) continue;
 
                 bool worldOpened = mainSet.isWorldUnlocked(i);
-                WorldItem mp = Instantiate(worldListPrefab, emptyObject.transform);
+                WorldItem worldItem = Instantiate(worldListPrefab, content.transform);
                 float levelWidth = rectTransformWindow.sizeDelta.x / 3;
-                mp.worldIndex = i;
-                mp.locked = !worldOpened;
+                worldItem.worldIndex = i;
+                worldItem.locked = !worldOpened;
                 // Three columns per row. Column = worldNumber % 3 and row = worldNumber / 3, each
                 // cell centred in its slot.
-                mp.transform.localPosition = new Vector2(levelWidth * (worldNumber % 3)  + levelWidth / 2, -(worldNumber /3) * WorldItem.WORLD_ITEM_HEIGHT - (WorldItem.WORLD_ITEM_HEIGHT / 2));
-                mp.Prepare();
+                worldItem.transform.localPosition = new Vector2(levelWidth * (worldNumber % 3)  + levelWidth / 2, -(worldNumber /3) * WorldItem.WORLD_ITEM_HEIGHT - (WorldItem.WORLD_ITEM_HEIGHT / 2));
+                worldItem.Prepare();
                 if (worldOpened || !ELSingleton<ApplicationSettings>.Instance.deploymentSettings.trackLevelProgress)
-                    mp.GetComponent<CommonButton>().OnClick.AddListener(() => { PlayButton(mp.worldIndex); });
+                    worldItem.GetComponent<CommonButton>().OnClick.AddListener(() => { PlayButton(worldItem.worldIndex); });
                 worldNumber++;
             }
 
@@ -150,12 +150,12 @@ public class WorldWindow : ELWindow<WorldWindow>
 
             for (int i = worldNumber; i < ((worldNumber+3) / 3) * 3; i++)
             {
-                WorldItem mp = Instantiate(worldListPrefab, emptyObject.transform);
+                WorldItem worldItem = Instantiate(worldListPrefab, content.transform);
                 float levelWidth = rectTransformWindow.sizeDelta.x / 3;
-                mp.worldIndex = -1;
-                mp.locked = false;
-                mp.transform.localPosition = new Vector2(levelWidth * (i % 3) + levelWidth / 2, -(i / 3) * WorldItem.WORLD_ITEM_HEIGHT - (WorldItem.WORLD_ITEM_HEIGHT / 2));
-                mp.Prepare();
+                worldItem.worldIndex = -1;
+                worldItem.locked = false;
+                worldItem.transform.localPosition = new Vector2(levelWidth * (i % 3) + levelWidth / 2, -(i / 3) * WorldItem.WORLD_ITEM_HEIGHT - (WorldItem.WORLD_ITEM_HEIGHT / 2));
+                worldItem.Prepare();
             }
         }
 
