@@ -353,7 +353,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
                   	word.words = word.name.Split (new char[] { ',' });
                   	word.wordsUnlockedLetters = new string [word.words.Length];
                   	// One '0' per letter marks each letter of each variant as not yet unlocked.
-                  	for (int j = 0; j < word.words.Length; j++) word.wordsUnlockedLetters [j] = (new string ('0', word.words [j].Length));
+                  	for (int j = 0; j < word.words.Length; j++) word.wordsUnlockedLetters [j] = new string ('0', word.words [j].Length);
                     word.bonus = columns [columnsNames["Bonus"]];
                     gameLevel.words.Add(word);
                     break;
@@ -437,7 +437,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
     	{
         SingleWord word = levelSet.worlds[aWorld].levelPacks[aPack].levels[aLevel].words[i];
         word.wordsUnlockedLetters = new string [word.words.Length];
-        for (int j = 0; j < word.words.Length; j++) word.wordsUnlockedLetters [j] = (new string ('0', word.words [j].Length));
+        for (int j = 0; j < word.words.Length; j++) word.wordsUnlockedLetters [j] = new string ('0', word.words [j].Length);
     	}
 	}
 }

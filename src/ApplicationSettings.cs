@@ -186,7 +186,7 @@ public class ApplicationSettings : ELSingleton<ApplicationSettings>
 
 			using BinaryReader reader = new BinaryReader(fs);
 
-			int version = (int)reader.ReadInt32();
+			int version = reader.ReadInt32();
 
 			// Files below version 100 carry nothing usable; every block is skipped and the
 			// defaults stay.
@@ -338,7 +338,6 @@ public class ApplicationSettings : ELSingleton<ApplicationSettings>
     public static int GetEpochTime()
     {
         DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		int secondsSinceEpoch = (int)(DateTime.UtcNow - epoch).TotalSeconds;
-        return secondsSinceEpoch;
+		return (int)(DateTime.UtcNow - epoch).TotalSeconds;
     }
 }

@@ -259,11 +259,11 @@ public class Board : MonoBehaviour {
 			Vector3 pos = new Vector3(transform.position.x + ((wordIndex < listCount) ? xMin + (tileSize * 0.5f * scale) : xMax - (tileSize * 0.5f * scale)),
 				transform.position.y + yStart - (tileSize * 0.5f * scaleH) + (wordIndex % listCount) * (yInterval) * scaleH + yCenterAdjust,
 				transform.position.z);
-			BoardWord newWord = Instantiate(wordPrefab, pos, transform.rotation, transform) as BoardWord;
+			BoardWord newWord = Instantiate(wordPrefab, pos, transform.rotation, transform);
 			newWord.SetWord(word,
 							aIsLevelComplete,
 							false,
-							(wordIndex >= listCount) ? true : false,
+							wordIndex >= listCount,
 							((wordIndex < listCount) ? xInterval : xIntervalRight),
 							scale,
 							scaleH);
@@ -297,7 +297,7 @@ public class Board : MonoBehaviour {
 		Vector3 pos = new Vector3(transform.position.x + xPos - ((wordMaxCount * tileSize * scale - tileSize * scale) * 0.5f),
 			transform.position.y + yPos,
 			transform.position.z);
-		BoardWord newWord = Instantiate(wordPrefab, pos, transform.rotation, transform) as BoardWord;
+		BoardWord newWord = Instantiate(wordPrefab, pos, transform.rotation, transform);
 		newWord.SetWord(aWord,
 						aIsLevelComplete,
 						true,
@@ -311,7 +311,7 @@ public class Board : MonoBehaviour {
 	/// A match on the board takes precedence over any dictionary check, and only the first match
 	/// counts. An empty guess yields None rather than Invalid.
 	/// </summary>
-	public Board.WordCheckResult CheckWord(string aWord, bool aIsSpecial, bool aIsWishingWell) {
+	public WordCheckResult CheckWord(string aWord, bool aIsSpecial, bool aIsWishingWell) {
 		LevelWorld world = ELSingleton<ApplicationLevelsSettings>.Instance.levelSet.worlds[ELSingleton<ApplicationLevelsSettings>.Instance.levelSet.currentWorld];
 		LevelPack levelPack = world.levelPacks[world.currentLevelPack];
 		Level level = levelPack.levels[levelPack.currentLevel];

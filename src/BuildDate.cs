@@ -3,7 +3,6 @@ using System.Reflection;
 
 public class BuildDate { 
 
-	public BuildDate() { }
 	public static Version Version() { 
 		return Assembly.GetExecutingAssembly().GetName().Version;
 	}  
@@ -13,8 +12,7 @@ public class BuildDate {
 		// Build counts days since the base date, and Revision counts seconds divided by two. Build
 		// 3 with Revision 1800 is three days and one hour later.
 		TimeSpan span = new TimeSpan(version.Build, 0, 0, version.Revision * 2);
-		DateTime buildDate = start.Add(span);
-		return buildDate;
+		return start.Add(span);
 	}  
 	public static String ToString() {
 		// "g" is the culture's short date and time.

@@ -127,7 +127,7 @@ public class CommonPanZoom : MonoBehaviour
 		while (timer <= time) 
 		{
 			timer += Time.deltaTime;
-			rectTransform.localScale = Vector2.Lerp(startScale, endScale, ac.Evaluate((timer/time)));
+			rectTransform.localScale = Vector2.Lerp(startScale, endScale, ac.Evaluate(timer/time));
 			CheckLimits();
 			yield return null;
 		}
@@ -181,8 +181,8 @@ public class CommonPanZoom : MonoBehaviour
 	{
 		Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint(touch.position);
 		Vector2 targetPosition = new Vector2(touchWorldPosition.x, touchWorldPosition.y) - rect.position;
-		targetPosition.x /= (float)rect.width;
-		targetPosition.y /= (float)rect.height;
+		targetPosition.x /= rect.width;
+		targetPosition.y /= rect.height;
 		return targetPosition;
 	}
 

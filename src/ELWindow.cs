@@ -4,8 +4,6 @@ using UnityEngine;
 // Window
 //
 public class ELWindow<T> : ELSingleton<T> where T : MonoBehaviour {
-	public ELWindow() {
-	}
 	/// <summary>
 	/// Fills the application's rect and then hides itself, so every window starts inactive until
 	/// ShowWindow is called.

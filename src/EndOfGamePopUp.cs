@@ -13,7 +13,7 @@ public class EndOfGamePopUp : CommonPopUp<EndOfGamePopUp> {
     }
 
     /// <summary>
-    /// Hides any shown base prompt text by replacing it with the localized end-of-game message.
+    /// Shows the popup with the localized end-of-game message.
     /// </summary>
     public void ShowPopUp() {
         base.ShowPopUp();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Drives the play screen as a state machine stepped once per frame in Update, advancing only when
@@ -1290,8 +1289,7 @@ public class GameController : ELWindow<GameController>
     {
         Coin coin = Instantiate(aIsSilver ? coinSilverPrefab : coinGoldPrefab, aPosition, transform.rotation, coins.transform);
         // Coins fly to a fixed offset from the score button.
-        Vector3 target = new Vector3(buttonScore.transform.position.x + 0.62f, buttonScore.transform.position.y + 0.06f, 0.0f);
-        coin.target = target;
+        coin.target = new Vector3(buttonScore.transform.position.x + 0.62f, buttonScore.transform.position.y + 0.06f, 0.0f);
         coin.scale = aScale;
     }
 
@@ -1311,8 +1309,7 @@ public class GameController : ELWindow<GameController>
         if (!WishingWellManager.Instance.isFull)
         {
             WishingWellWord wishingWellWordObject = Instantiate(wishingWellWord, board.resultText.transform.position, transform.rotation, wishingWellWords.transform);
-            Vector3 target = new Vector3(wishingWell.transform.position.x, wishingWell.transform.position.y, 0.0f);
-            wishingWellWordObject.target = target;
+            wishingWellWordObject.target = new Vector3(wishingWell.transform.position.x, wishingWell.transform.position.y, 0.0f);
         }
     }
 }

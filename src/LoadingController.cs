@@ -31,7 +31,7 @@ public class LoadingController : ELSingleton<LoadingController>
         PlayerPrefs.SetInt("loading_txt", messageIndex);
 
         // A zero scale keeps the bubble invisible until its Show animation scales it up.
-        bubble.gameObject.transform.localScale = default(Vector2);
+        bubble.gameObject.transform.localScale = Vector3.zero;
     }
 
     private IEnumerator ShowMessageInvoke()

@@ -574,7 +574,7 @@ public class RanchWindow : ELWindow<RanchWindow>
 
 	public void ReleaseCoin (Vector3 aPosition, int aValue, Vector3 aScale)
 	{
-		Coin coin = (Coin)Instantiate (coinPrefab, aPosition, transform.rotation, coins.transform);
+		Coin coin = Instantiate (coinPrefab, aPosition, transform.rotation, coins.transform);
 
 		// The coin flies to a point just offset from the score button.
 		Vector3 target = new Vector3 (scoreButton.transform.position.x + 0.62f, scoreButton.transform.position.y + 0.06f, 0);

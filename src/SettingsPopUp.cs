@@ -143,7 +143,7 @@ public class SettingsPopUp : CommonPopUp<SettingsPopUp>
 
         for (int i = 0; i < 4; i++)
         {
-            randomBytes[i] = (byte)(Random.Range(0, 255));
+            randomBytes[i] = (byte)Random.Range(0, 255);
             ticketID += randomBytes[i].ToString("X").PadLeft(2, '0');
         }
 

@@ -158,7 +158,6 @@ public class SpecialOfferPopUp : CommonPopUp<SpecialOfferPopUp>
             // Remaining seconds of the active period; when inactive it reads zero.
             value = lastTime + ELSingleton<ApplicationLiveXmlSettings>.Instance.specialOfferConfig.timerOn - ApplicationSettings.GetEpochTime();
         }
-        TimeSpan t = TimeSpan.FromSeconds(value);
-        return t.ToString();
+        return TimeSpan.FromSeconds(value).ToString();
     }
 }

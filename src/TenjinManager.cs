@@ -14,8 +14,7 @@ public class TenjinManager : ELSingleton<TenjinManager> {
 	}
 
 	private void OnApplicationPause(bool pauseStatus) {
-		if (pauseStatus) {
-		} else {
+		if (!pauseStatus) {
 			Tenjin instance = Tenjin.getInstance(apiKey);
 			instance.Connect();
 		}

@@ -111,7 +111,7 @@ public class WhatsNewPopUp : CommonPopUp<WhatsNewPopUp>
                 Vector3 position = new Vector3(itemsPod.transform.position.x,
                                                itemsPod.transform.position.y - 0.65f,
                                                itemsPod.transform.position.z);
-                WhatsNewPopUpItem whatsNewPopUpItem = Instantiate(itemPrefab, position, itemsPod.transform.rotation, itemsPod.transform) as WhatsNewPopUpItem;
+                WhatsNewPopUpItem whatsNewPopUpItem = Instantiate(itemPrefab, position, itemsPod.transform.rotation, itemsPod.transform);
                 whatsNewPopUpItem.text.GetComponent<UnityEngine.UI.Text>().text = ELSingleton<LanguageSettings>.Instance.getString(textId);
             }
             else
@@ -121,7 +121,7 @@ public class WhatsNewPopUp : CommonPopUp<WhatsNewPopUp>
                     Vector3 position = new Vector3(itemsPod.transform.position.x,
                                                    itemsPod.transform.position.y - 0.65f * i,
                                                    itemsPod.transform.position.z);
-                    WhatsNewPopUpItem whatsNewPopUpItem = Instantiate(itemPrefab, position, itemsPod.transform.rotation, itemsPod.transform) as WhatsNewPopUpItem;
+                    WhatsNewPopUpItem whatsNewPopUpItem = Instantiate(itemPrefab, position, itemsPod.transform.rotation, itemsPod.transform);
                     whatsNewPopUpItem.text.GetComponent<UnityEngine.UI.Text>().text = ELSingleton<LanguageSettings>.Instance.getString(ELSingleton<ApplicationLiveXmlSettings>.Instance.whatsNewConfig.items[i].textId);
                 }
             }

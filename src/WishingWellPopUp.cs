@@ -31,7 +31,7 @@ public class WishingWellPopUp : CommonPopUp<WishingWellPopUp>
         int pointsCurrent = ELSingleton<WishingWellManager>.Instance.pointsCurrent;
         int pointsMax = ELSingleton<WishingWellManager>.Instance.pointsMax;
         bool isFull = ELSingleton<WishingWellManager>.Instance.isFull;
-        messageText.GetComponent<Text>().text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_WISHING_WELL_POP_UP_MESSAGE_TEXT);
+        messageText.text = ELSingleton<LanguageSettings>.Instance.getString(LanguageSettings.CONST_TEXT_GAME_WISHING_WELL_POP_UP_MESSAGE_TEXT);
 
         // Zero points or a zero maximum hide the bar, which also keeps the division away from a
         // zero divisor.
@@ -47,7 +47,7 @@ public class WishingWellPopUp : CommonPopUp<WishingWellPopUp>
             barFill.gameObject.SetActive(false);
         }
 
-        pointsText.GetComponent<Text>().text = pointsCurrent + " / " + pointsMax;
+        pointsText.text = pointsCurrent + " / " + pointsMax;
 
         // The accept button is shown only when the manager reports the meter full, not from
         // comparing the two counts here.

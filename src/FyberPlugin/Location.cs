@@ -5,8 +5,6 @@ namespace FyberPlugin
     /// </summary>
     public class Location
     {
-        public Location() { }
-
         public double Long { get; set; }
         
         public double Lat { get; set; }
