@@ -52,13 +52,13 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
    	  nextSheet = "0";
    	  if (ApplicationSettings.Instance.deploymentEnviroment == DeploymentEnviroment.Fake) {
         string liveDataURL = url + "WordAll.csv";
-        DebugWindow.StaticLog ("Downloading: " + liveDataURL, 15f, uint.MaxValue, -1);
+        DebugWindow.StaticLog ("Downloading: " + liveDataURL);
 		WWW downloadTask = new WWW (liveDataURL);
         StartCoroutine (WaitForLoadLiveSettings (downloadTask));
    	  } else if (ApplicationSettings.Instance.deploymentSettings.downloadConfigs || forceDownload) {
 			string docId = ApplicationSettings.Instance.deploymentSettings.levelConfigDocId;
 			string sheetUrl = string.Format (URLTemplate, docId, nextSheet);
-			DebugWindow.StaticLog("Downloading: " + sheetUrl, 15f, uint.MaxValue, -1);
+			DebugWindow.StaticLog("Downloading: " + sheetUrl);
 			WWW downloadTask = new WWW (sheetUrl);
 			StartCoroutine (WaitForLoadSettings (downloadTask));
       	} else {
@@ -74,13 +74,13 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
    public void LoadLocalSettings (int startingWorld)
    {
    	  if (File.Exists (persistentLevelDataPath)) {
-				DebugWindow.StaticLog ("Using cached: WordAll.csv", 15f, uint.MaxValue, -1);
+				DebugWindow.StaticLog ("Using cached: WordAll.csv");
    	  	using FileStream stream = File.Open(persistentLevelDataPath, FileMode.Open);
         using StreamReader sr = new StreamReader(stream);
         string sContent = sr.ReadToEnd();
         ParseSettings (sContent, startingWorld);
    	  } else {
-				DebugWindow.StaticLog ("Using local: WordAll.csv", 15f, uint.MaxValue, -1);
+				DebugWindow.StaticLog ("Using local: WordAll.csv");
    	  	  // Falls back to the bundled resource when no cached copy exists.
    	  	  TextAsset levelCsvData = (TextAsset) Resources.Load ("WordAll", typeof(TextAsset));
    	  	  ParseSettings (levelCsvData.text, startingWorld);
@@ -96,7 +96,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
    	   yield return www;
    	   
    	   if (www.error == null) {
-				DebugWindow.StaticLog("Downloading completed", 15f, 0x00ff00ffu, -1);
+				DebugWindow.StaticLog("Downloading completed", 15f, 0x00ff00ffu);
    	   	   ParseSettings (www.text);
    	   	   levelSet.LoadAll ();
    	   	   compleateInvoke.Invoke (compleateInvokeMethod, 0f);
@@ -108,7 +108,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
 			  sw.Close ();
 			  stream.Close ();
    	   } else {
-			  DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu, -1);
+			  DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu);
    	   	   // On failure the cached or bundled data fills in, after any sheets that already loaded.
    	   	   LoadLocalSettings (levelSet.worlds.Count);
    	   }
@@ -118,7 +118,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
       yield return www;
       
       if (www.error == null) {
-				DebugWindow.StaticLog("Downloading completed", 15f, 0x00ff00ffu, -1);
+				DebugWindow.StaticLog("Downloading completed", 15f, 0x00ff00ffu);
 				
    	    ParseSettings (www.text);
    	    
@@ -127,7 +127,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
 		    if (nextSheet != null) {
 			    	string docId = ApplicationSettings.Instance.deploymentSettings.levelConfigDocId;
 						string sheetUrl = string.Format (URLTemplate, docId, nextSheet);
-						DebugWindow.StaticLog("Downloading: " + sheetUrl, 15f, uint.MaxValue, -1);
+						DebugWindow.StaticLog("Downloading: " + sheetUrl);
 						WWW downloadTask = new WWW (sheetUrl);
 						StartCoroutine (WaitForLoadSettings (downloadTask));
 				} else {
@@ -135,7 +135,7 @@ public class ApplicationLevelsSettings : ELSingleton<ApplicationLevelsSettings>
    	    	compleateInvoke.Invoke (compleateInvokeMethod, 0f);
 				}
    	  } else {
-			  DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu, -1);
+			  DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu);
    	   	LoadLocalSettings (levelSet.worlds.Count);
    	  }
    	 }

@@ -31,7 +31,7 @@ public class ELTxtConfig<T> : ELSingleton<T> where T : MonoBehaviour
 	{
 		if (ApplicationSettings.Instance.deploymentSettings.downloadConfigs)
 		{
-			DebugWindow.StaticLog("Downloading: " + url, 15f, uint.MaxValue, -1);
+			DebugWindow.StaticLog("Downloading: " + url);
 			owner.StartCoroutine(WaitForLoadSettings(new WWW(url), name, parse));
 		}
 		else
@@ -55,7 +55,7 @@ public class ELTxtConfig<T> : ELSingleton<T> where T : MonoBehaviour
 		}
 		else
 		{
-			DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu, -1);
+			DebugWindow.StaticLog(www.error, 15f, 0xff0000ffu);
 			parse(LocalSettings(name));
 		}
 	}

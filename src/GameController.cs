@@ -1016,8 +1016,8 @@ public class GameController : ELWindow<GameController>
 
     /// <summary>
     /// Counts the shown coin total toward the real balance one frame at a time. It moves by 1 when
-    /// the gap is 10 or less, otherwise by a tenth of the gap, for example 100 to 190, then 199,
-    /// and so on. It stops when the two are equal.
+    /// the gap is 10 or less, otherwise by a tenth of the gap, for example 100 to 190, then 271,
+    /// on the way to 1000. It stops when the two are equal.
     /// </summary>
     public void ButtonScoreTextCheck()
     {

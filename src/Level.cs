@@ -181,7 +181,7 @@ public class Level
 										maxWord = w;
 						}
 						}
-		      	// Equal-length neighbours must ascend by ordinal-culture comparison, e.g. "CAT"
+		      	// Equal-length neighbours must ascend by culture-sensitive comparison, e.g. "CAT"
 		      	// after "DOG" is reported.
 		      	if (maxWord.Length == previousWord.Length && string.Compare (maxWord, previousWord) < 0 && logType == 2) {
 								log += "LEVEL WARNING: Words are NOT in alphabetical order in " + world + "/" + levelPack + "/" + name;

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Facebook
-{
-	// IapManager imports this namespace and uses nothing of it; C# needs one type here for that using to compile.
-	static class NamespaceAnchor { }
-}
-
 namespace Facebook.Unity
 {
 	public enum ShareDialogMode { NATIVE }
