@@ -13,8 +13,7 @@ public class ELLanguageConfig<T> : ELXmlConfig<T> where T : MonoBehaviour
 	private Dictionary<int, string> texts;
 
 	/// <summary>
-	/// Called by the base load, so the texts are filled even though LanguageSettings hides this
-	/// method rather than overriding it.
+	/// Called by the base load once the sheet is read; fills the texts by id.
 	/// </summary>
 	public override void LoadSettingsCompleted()
 	{

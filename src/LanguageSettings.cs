@@ -71,7 +71,7 @@ public class LanguageSettings : ELLanguageConfig<LanguageSettings>
     /// <summary>
     /// This only forwards to the base, so any extra work after loading goes here.
     /// </summary>
-    public void LoadSettingsCompleted()
+    public override void LoadSettingsCompleted()
     {
         base.LoadSettingsCompleted();
     }
